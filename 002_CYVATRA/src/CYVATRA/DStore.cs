@@ -1,5 +1,3 @@
-using CYVATRA.Device;
-using DAL;
 using CYVATRA.Data;
 
 namespace CYVATRA

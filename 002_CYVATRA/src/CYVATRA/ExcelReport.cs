@@ -5,7 +5,7 @@ using CYVATRA.Data;
 using System.Windows.Forms;
 using System.IO;
 using System.Drawing;
-using CYVATRA.Dialogs.Messages;
+using static CYVATRA.Dialogs.Messages;
 using SharedLicense;
 
 namespace CYVATRA

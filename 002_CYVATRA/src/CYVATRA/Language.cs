@@ -3,6 +3,7 @@ using System.ComponentModel;
 
 namespace CYVATRA
 {
+	public delegate void LangEventHandler(object sender, LangEventArgs e);
 
 	public class LangEventArgs : EventArgs
 	{

@@ -14,7 +14,6 @@ using CYVATRA.Data;
 using CYVATRA.DeviceUI;
 using CYVATRA.Dialogs;
 using CYVATRA.Settings;
-using CYVATRA.Connection.Interface;
 using CYVATRA.LE;
 using System.Threading;
 using System.Globalization;
@@ -644,6 +643,7 @@ namespace CYVATRA
             if (item.GetType() == typeof(LEControl) && controlsCount >= CYVATRA.LE.LEInterfaceBase.Instance().GetMaxConnections())
             {
                 Error.ShowMessage(MessageCode.ERROR_CONNECT_DONGLE);
+                ((BaseControl)item).DisposeControl();
                 return false;
             }
 
@@ -676,6 +676,8 @@ namespace CYVATRA
             }
 
             Error.ShowMessage(MessageCode.ERROR_PURCHASE_LICENSE);
+            // A refused control stops what its constructor started.
+            ((BaseControl)item).DisposeControl();
             return false;
         }
 

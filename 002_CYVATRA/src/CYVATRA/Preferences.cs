@@ -509,7 +509,7 @@ namespace CYVATRA
             // The stored values are cast to UInt16. Anything that fails validation is replaced
             // with defaults, and the defaults are saved back.
             LEParams ret = new LEParams(Settings.Settings.Default.scan_interval, Settings.Settings.Default.scan_window, (UInt16)Settings.Settings.Default.conn_interval_min, (UInt16)Settings.Settings.Default.conn_interval_max, (UInt16)Settings.Settings.Default.timeout, (UInt16)Settings.Settings.Default.latency);
-            if (LEParams.validate(ret) != (int)LEParams.LE_PARAM_VALUE.ok)
+            if (LEParams.validate(ret) != LEParams.VALIDATE_OK)
             {
                 ret = new LEParams();
                 setLeParams(ret);
@@ -519,7 +519,7 @@ namespace CYVATRA
         public Boolean setLeParams(LEParams par)
         {
             // An invalid set is rejected without changing the stored values.
-            if (LEParams.validate(par) != (int)LEParams.LE_PARAM_VALUE.ok)
+            if (LEParams.validate(par) != LEParams.VALIDATE_OK)
             {
                 return false;
             }

@@ -84,7 +84,7 @@ namespace CYVATRA.DeviceUI
         {
             // Runs before any tab is created, so every device control is built after the license
             // check call.
-            Preferences.Preferences.Instance.getLicense();
+            Preferences.Instance.getLicense();
             // Order matters: the devType codes 255 and 0xFE are checked before metric, so a BLE or
             // USB device with metric 9 still gets its own control rather than BCI.
             if (dType.devType == 255)

@@ -43,6 +43,23 @@ namespace CYVATRA.LE
         public const UInt16 STATE_ADV_MODE = 8;
         public const UInt16 STATE_INCOMPATIBLE = 9;
 
+        // Names LEComm reads, for the states above.
+        public const UInt16 STATE_IDLE = STATE_STANDBY;
+        public const UInt16 STATE_FAIL_TIMEOUT = STATE_NEED_CONNECT;
+        public const UInt16 STATE_CONN = STATE_CONNECTING;
+        public const UInt16 STATE_DISCOVER_SERVICES = STATE_FINDING_SERVICES;
+        public const UInt16 STATE_DISCOVER_ATTRS = STATE_FINDING_ATTRIBUTES;
+        public const UInt16 STATE_ENABLE_DATA_NOT = STATE_ENABLE_DATA;
+        public const UInt16 STATE_LISTEN_MEAS = STATE_LISTENING_MEASUREMENTS;
+        public const UInt16 STATE_FAIL = STATE_CONNECTION_FAIL;
+        public const UInt16 STATE_CMD_ADV = STATE_ADV_MODE;
+        public const UInt16 STATE_WAIT = STATE_ADV_MODE;
+        public const UInt16 STATE_DISCONNECT = STATE_INCOMPATIBLE;
+        public const UInt16 STATE_INACTIVE = 10;
+        public const byte INVALID_CONN_HANDLE = HANDLE_INVALID;
+        // BGAPI connection status flags: connected (0x01) | completed (0x04).
+        public const byte CONNFLAG_STARTED = 0x05;
+
         public Timer timer;
         public bool isAdvertise;
         public bool waitingAdv;
@@ -504,7 +521,7 @@ namespace CYVATRA.LE
         {
             if (family == 1)
             {
-                switch (Preferences.Preferences.Instance.GetLangId())
+                switch (Preferences.Instance.GetLangId())
                 {
                     // Language ids 2 and 3 both use the English resources; 0 and any unknown id
                     // fall back to Russian.
@@ -513,7 +530,7 @@ namespace CYVATRA.LE
                     case (3):
                         return CYVATRA.Properties.ResourcesEN.VC4_name;
                     case (1):
-                        return CYVATRA.Properties.Resources_ua.VC4_name;
+                        return CYVATRA.Properties.ResourcesUA.VC4_name;
                     case (0):
                     default:
                         return CYVATRA.Properties.Resources.VC4_name;
@@ -521,14 +538,14 @@ namespace CYVATRA.LE
             }
             if (family == 2)
             {
-                switch (Preferences.Preferences.Instance.GetLangId())
+                switch (Preferences.Instance.GetLangId())
                 {
                     case (2):
                         return CYVATRA.Properties.ResourcesEN.VC2_name;
                     case (3):
                         return CYVATRA.Properties.ResourcesEN.VC2_name;
                     case (1):
-                        return CYVATRA.Properties.Resources_ua.VC2_name;
+                        return CYVATRA.Properties.ResourcesUA.VC2_name;
                     case (0):
                     default:
                         return CYVATRA.Properties.Resources.VC2_name;
@@ -536,14 +553,14 @@ namespace CYVATRA.LE
             }
             if (family == 3)
             {
-                switch (Preferences.Preferences.Instance.GetLangId())
+                switch (Preferences.Instance.GetLangId())
                 {
                     case (2):
                         return CYVATRA.Properties.ResourcesEN.VC_name;
                     case (3):
                         return CYVATRA.Properties.ResourcesEN.VC_name;
                     case (1):
-                        return CYVATRA.Properties.Resources_ua.VC_name;
+                        return CYVATRA.Properties.ResourcesUA.VC_name;
                     case (0):
                     default:
                         return CYVATRA.Properties.Resources.VC_name;
@@ -551,14 +568,14 @@ namespace CYVATRA.LE
             }
             if (family == 5)
             {
-                switch (Preferences.Preferences.Instance.GetLangId())
+                switch (Preferences.Instance.GetLangId())
                 {
                     case (2):
                         return CYVATRA.Properties.ResourcesEN.FAMILY_5_name;
                     case (3):
                         return CYVATRA.Properties.ResourcesEN.FAMILY_5_name;
                     case (1):
-                        return CYVATRA.Properties.Resources_ua.FAMILY_5_name;
+                        return CYVATRA.Properties.ResourcesUA.FAMILY_5_name;
                     case (0):
                     default:
                         return CYVATRA.Properties.Resources.FAMILY_5_name;
@@ -566,20 +583,20 @@ namespace CYVATRA.LE
             }
             if (family == 8)
             {
-                switch (Preferences.Preferences.Instance.GetLangId())
+                switch (Preferences.Instance.GetLangId())
                 {
                     case (2):
                         return CYVATRA.Properties.ResourcesEN.SHRC_name;
                     case (3):
                         return CYVATRA.Properties.ResourcesEN.SHRC_name;
                     case (1):
-                        return CYVATRA.Properties.Resources_ua.SHRC_name;
+                        return CYVATRA.Properties.ResourcesUA.SHRC_name;
                     case (0):
                     default:
                         return CYVATRA.Properties.Resources.SHRC_name;
                 }
             }
-            switch (Preferences.Preferences.Instance.GetLangId())
+            switch (Preferences.Instance.GetLangId())
             {
                 case (2):
                     return "Unknown";

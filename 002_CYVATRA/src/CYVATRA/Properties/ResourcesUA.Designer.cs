@@ -209,6 +209,15 @@ namespace CYVATRA.Properties {
         /// <summary>
         ///   Поиск локализованной строки.
         /// </summary>
+        internal static string InfoText {
+            get {
+                return ResourceManager.GetString("InfoText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки.
+        /// </summary>
         internal static string MetricsHeader {
             get {
                 return ResourceManager.GetString("MetricsHeader", resourceCulture);

@@ -1,0 +1,12 @@
+using System.Windows.Forms;
+
+namespace CYVATRA.Dialogs
+{
+    // First form: finished under its own issue.
+    public class DeviceSelection : Form
+    {
+        public DeviceSelection(MainForm form)
+        {
+        }
+    }
+}
