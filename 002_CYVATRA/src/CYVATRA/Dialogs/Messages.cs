@@ -437,7 +437,7 @@ namespace CYVATRA.Dialogs
             data.type = MessageType.INFO_TYPE;
             data.code = MessageCode.INFO_LICENSE_EMPTY;
             data.header = licenseHeaderMsg;
-            data.text = new string[]{   "Пожалуйста, введите вод активации!",
+            data.text = new string[]{   "Пожалуйста, введите код активации!",
                                         "Будь ласка, введіть код активації!",
                                         "Please supply correct activation code.",
                                         "Please supply correct activation code.",
