@@ -71,16 +71,16 @@ namespace CYVATRA.Tests
             fields["checkBoxMacAddress"] = fields["checkBoxOperationNum"] = false;
             using (var boxes = new MessageBoxes())
             {
-                ExcelReport.Instance.MakeReportGeneric(path, new Session(new List<Measurement> { Meas("1", 3, "mm", 1.5) }), fields);
+                ExcelReport.Instance.MakeReportGeneric(path, new Session(new List<Measurement> { Meas("1", 3, "mm", 1.5), Meas("2", 3, "inch", 2.5) }), fields);
                 Assert.Contains(boxes.Shown, s => s.EndsWith(string.Format(Text(Messages.MessageCode.INFO_REPORT_SAVED), path)));
             }
             string[] rows = File.ReadAllLines(path);
             Assert.StartsWith(DateTime.Now.ToShortDateString() + "\t", rows[0]);
             // MAC and numbering off: three device lines from row 3, MIN..MAX, a blank row, then
-            // time, value and unit from column 1.
-            Assert.Equal("Serial number:\tS1\t", rows[3]);
-            Assert.Equal("MIN:\t" + 1.5 + "\t", rows[5]);
-            Assert.EndsWith("\t" + 1.5 + "\tmm", rows[9]);
+            // time, value and unit under each device's block, the second one 5 columns right.
+            Assert.StartsWith("Serial number:\tS1\t\t\t\tSerial number:\tS2", rows[3]);
+            Assert.StartsWith("MIN:\t" + 1.5 + "\t", rows[5]);
+            Assert.Matches("^[^\t]+\t" + 1.5 + "\tmm\t\t\t[^\t]+\t" + 2.5 + "\tinch$", rows[9]);
             Directory.Delete(dir, true);
             File.Delete(path);
         }

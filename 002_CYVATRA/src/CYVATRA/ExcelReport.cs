@@ -605,9 +605,8 @@ namespace CYVATRA
                 int operationNum = 0;
                 foreach (DataItem item in measurement.data)
                 {
-                    // Reading columns are always counted from 1, not from column, so every
-                    // measurement's readings share columns 1 to 4.
-                    int fieldCounter = 1;
+                    // Readings sit under their measurement's block, from its first column.
+                    int fieldCounter = column;
 
                     if (fieldsList["checkBoxOperationNum"])
                     {
