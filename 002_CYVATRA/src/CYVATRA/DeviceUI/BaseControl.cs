@@ -17,7 +17,7 @@ namespace CYVATRA.DeviceUI
         /// sixteen device kinds, so every DV1..DV4 array must keep exactly sixteen entries in the
         /// same order.
         /// </summary>
-        protected string[,] DV = new string[4, 16];
+        protected internal string[,] DV = new string[4, 16];
         protected string[] DV1 = {
          "Штангенциркуль цифровой", "Индикатор 1МИГЦ(5)", "Микрометр цифровой", "Индикатор 1МИГЦ(4)",
          "Глубиномер цифровой", "Штангенрейсмас цифровой", "Стенкомер цифровой", "Динамометр цифровой",

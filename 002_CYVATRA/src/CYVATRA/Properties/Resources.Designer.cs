@@ -48,6 +48,15 @@ namespace CYVATRA.Properties {
         }
         
         /// <summary>
+        ///   Поиск локализованной строки.
+        /// </summary>
+        internal static string ADC_name {
+            get {
+                return ResourceManager.GetString("ADC_name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Поиск локализованного ресурса типа System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap back2 {

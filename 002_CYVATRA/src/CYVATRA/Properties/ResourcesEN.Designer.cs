@@ -50,6 +50,15 @@ namespace CYVATRA.Properties {
         /// <summary>
         ///   Поиск локализованной строки.
         /// </summary>
+        internal static string ADC_name {
+            get {
+                return ResourceManager.GetString("ADC_name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки.
+        /// </summary>
         internal static string FAMILY_5_name {
             get {
                 return ResourceManager.GetString("FAMILY_5_name", resourceCulture);

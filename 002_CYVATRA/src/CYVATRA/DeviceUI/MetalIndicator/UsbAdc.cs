@@ -8,5 +8,28 @@ namespace CYVATRA.DeviceUI.MetalIndicator
         public UsbAdc(DeviceDb.DeviceType dType, MainForm form) : base(dType.devType, dType.metric, form)
         {
         }
+
+        protected override string GetKindName()
+        {
+            return GetAdcName();
+        }
+
+        /// <summary>
+        /// The USB ADC's name in the current language; German uses the English resources.
+        /// </summary>
+        internal static string GetAdcName()
+        {
+            switch (Preferences.Instance.GetLangId())
+            {
+                case (2):
+                case (3):
+                    return CYVATRA.Properties.ResourcesEN.ADC_name;
+                case (1):
+                    return CYVATRA.Properties.ResourcesUA.ADC_name;
+                case (0):
+                default:
+                    return CYVATRA.Properties.Resources.ADC_name;
+            }
+        }
     }
 }
