@@ -154,6 +154,7 @@ namespace CYVATRA
         public void ClearSelectedDevices()
         {
             Settings.Settings.Default.deviceList = null;
+            Settings.Settings.Default.Save();
         }
         public void AddSelectedDevice(DeviceDb.DeviceType device)
         {
