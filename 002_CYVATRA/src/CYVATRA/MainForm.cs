@@ -1003,9 +1003,9 @@ namespace CYVATRA
 
         public void ClearDevicesData()
         {
-            // Every child of flowLayoutPanel1 is cast to LEControl, so the panel must hold only
-            // LEControls here. The same holds for GetLEControls.
-            foreach (LEControl l in flowLayoutPanel1.Controls)
+            // Only the LEControls among the panel's children; wired device controls are skipped.
+            // The same holds for GetLEControls.
+            foreach (LEControl l in flowLayoutPanel1.Controls.OfType<LEControl>())
             {
                 l.ClearData();
             }
@@ -1013,7 +1013,7 @@ namespace CYVATRA
 
 		public List<LEControl> GetLEControls()
 		{
-			return flowLayoutPanel1.Controls.Cast<LEControl>().ToList();
+			return flowLayoutPanel1.Controls.OfType<LEControl>().ToList();
 		}
 
     }
