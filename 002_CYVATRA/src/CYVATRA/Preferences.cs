@@ -495,6 +495,7 @@ namespace CYVATRA
         public void SetReportPrecision(ushort value)
         {
             Settings.Settings.Default.ReportPrecision = value;
+            Settings.Settings.Default.Save();
         }
 
         public UInt16 GetReportPrecision()
@@ -571,6 +572,7 @@ namespace CYVATRA
         public void SetSyncronsedReadDataMode(bool isSyncReaddataMode)
         {
             Settings.Settings.Default.syncReadDataMode = isSyncReaddataMode;
+            Settings.Settings.Default.Save();
         }
 
         public Boolean GetSyncronsedReadDataMode()
