@@ -496,6 +496,7 @@ namespace CYVATRA
         public void SetReportPrecision(ushort value)
         {
             Settings.Settings.Default.ReportPrecision = value;
+            Settings.Settings.Default.Save();
         }
 
         public UInt16 GetReportPrecision()
@@ -572,6 +573,7 @@ namespace CYVATRA
         public void SetSyncronsedReadDataMode(bool isSyncReaddataMode)
         {
             Settings.Settings.Default.syncReadDataMode = isSyncReaddataMode;
+            Settings.Settings.Default.Save();
         }
 
         public Boolean GetSyncronsedReadDataMode()
