@@ -65,8 +65,12 @@ namespace CYVATRA
                 catch (ManagementException)
                 {
                 }
+                catch (NotImplementedException)
+                {
+                    // Mono has no WMI: no port is detected.
+                }
             }
-            // A ManagementException leaves the list with whatever was collected before the error.
+            // A WMI failure leaves the list with whatever was collected before the error.
             return list;
         }
     }
