@@ -1,4 +1,4 @@
-// Stand-in for the AutoUpdater.NET library (outside code): only the members this program calls, written from its callers.
+// Stand-in for the AutoUpdater.NET library (outside code that no package registry serves here): only the members this program calls, written from its callers.
 
 using System;
 using System.Diagnostics;
