@@ -177,6 +177,20 @@ namespace CYVATRA.DeviceUI
         {
         }
 
+        /// <summary>
+        /// A value with the device's digits and the decimal sign chosen in the settings.
+        /// </summary>
+        protected static string FormatValue(double value, int precision)
+        {
+            string text = value.ToString("F" + precision, System.Globalization.CultureInfo.InvariantCulture);
+            return text.Replace('.', Preferences.Instance.getValueDelimiter());
+        }
+
+        protected static string UnitOf(CYVATRA.LE.ParseResult res)
+        {
+            return res.fInches ? "inch" : "mm";
+        }
+
         private void InitializeComponent()
         {
             this.SuspendLayout();

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using System.Globalization;
 using System.IO.Ports;
 using System.Text;
 using System.Windows.Forms;
@@ -141,12 +140,10 @@ namespace CYVATRA.DeviceUI
 
         private void Record(ParseResult res)
         {
-            string unit = res.fInches ? "inch" : "mm";
+            string unit = UnitOf(res);
             int precision = device.type.precision;
             data.Add(new DataItem(res.measurement, precision, unit));
-
-            string text = res.measurement.ToString("F" + precision, CultureInfo.InvariantCulture);
-            devValue.Text = text.Replace('.', Preferences.Instance.getValueDelimiter()) + " " + unit;
+            devValue.Text = FormatValue(res.measurement, precision) + " " + unit;
         }
 
         public override DataGridView ReturnDataGrid()

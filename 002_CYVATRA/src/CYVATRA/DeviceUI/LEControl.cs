@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using System.Globalization;
 using System.Media;
 using System.Windows.Forms;
 using CYVATRA.Data;
@@ -114,7 +113,7 @@ namespace CYVATRA.DeviceUI
                 devImage.Image = LEDevice.getDeviceImage(family);
                 devName.Text = LEDevice.getDeviceName(family);
             }
-            devValue.Text = FormatValue(res) + " " + UnitOf(res);
+            devValue.Text = FormatValue(res.measurement, LEDevice.getDevicePrecision(res.family, res.type)) + " " + UnitOf(res);
 
             // LEDevice.NotifyData marks a triggered reading with fButtonPressed.
             if (res.fButtonPressed)
@@ -161,7 +160,7 @@ namespace CYVATRA.DeviceUI
             }
             if (!IsApplicationActive())
             {
-                SendKeys.Send(FormatValue(current) + ScannerSuffix());
+                SendKeys.Send(FormatValue(current.measurement, precision) + ScannerSuffix());
             }
         }
 
@@ -186,18 +185,6 @@ namespace CYVATRA.DeviceUI
             if (Preferences.Instance.GetAppendRight()) keys += "{RIGHT}";
             if (Preferences.Instance.GetAppendDown()) keys += "{DOWN}";
             return keys;
-        }
-
-        private static string FormatValue(ParseResult res)
-        {
-            int precision = LEDevice.getDevicePrecision(res.family, res.type);
-            string text = res.measurement.ToString("F" + precision, CultureInfo.InvariantCulture);
-            return text.Replace('.', Preferences.Instance.getValueDelimiter());
-        }
-
-        private static string UnitOf(ParseResult res)
-        {
-            return res.fInches ? "inch" : "mm";
         }
 
         public void ClearData()
