@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
 using Bluegiga;
 using CYVATRA.DeviceUI;
 using CYVATRA.DeviceUI.LE.Comm;
@@ -93,6 +94,25 @@ namespace CYVATRA.Tests
             Preferences.Instance.setPortList(new List<string>());
             LEInterfaceBase.Instance().Usb_DeviceUpdate();
             Assert.Equal(0, LEInterfaceBase.Instance().GetDonglesCount());
+        }
+
+        [Fact]
+        public void EmptyScanAreaShowsItsProgressBarOnlyWhileNoDongleIsListed()
+        {
+            using (var form = new MainForm())
+            {
+                Control scan = form.Controls.Find("scanPanel1", true)[0];
+                MethodInfo tick = scan.GetType().GetMethod("timer1_Tick", BindingFlags.NonPublic | BindingFlags.Instance);
+                Preferences.Instance.setPortList(new List<string> { "COM7" });
+                LEInterfaceBase.Instance().Usb_DeviceUpdate();
+                tick.Invoke(scan, new object[] { null, EventArgs.Empty });
+                Assert.Empty(scan.Controls.Find("progressBar1", true));
+
+                Preferences.Instance.setPortList(new List<string>());
+                LEInterfaceBase.Instance().Usb_DeviceUpdate();
+                tick.Invoke(scan, new object[] { null, EventArgs.Empty });
+                Assert.Single(scan.Controls.Find("progressBar1", true));
+            }
         }
 
         [Fact]

@@ -235,6 +235,7 @@ namespace CYVATRA
                 labelNoDongle.Visible = true;
             }
             toolStripStatusLabelPort1.Text = "USB: " + cnt.ToString();
+            scanPanel1.SetUsbPresent(cnt > 0);
 
             // masUC holds exactly controlsCount entries, in the order they were added. Only
             // controls whose exact type is LEControl are told about the change; subclasses are

@@ -273,7 +273,9 @@ namespace CYVATRA.DeviceUI
             // 
             // devName
             // 
-            this.devName.AutoSize = true;
+            // Ends before buttonClose (x=245), so a long family name does not cover it.
+            this.devName.Size = new Size(180, 16);
+            this.devName.AutoEllipsis = true;
             this.devName.Font = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Bold);
             this.devName.Location = new Point(60, 5);
             this.devName.Name = "devName";
