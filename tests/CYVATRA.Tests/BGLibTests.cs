@@ -38,6 +38,15 @@ namespace CYVATRA.Tests
                     bglib.Parse(b);
                 Assert.False(comm.StartReading(new byte[6], 0, 0x40, 0x60, 0x64, 0, ref handle));
                 Assert.Equal(3, handle);
+
+                // A refused group read, find information, write or read (result 0x0181) gives false.
+                foreach (byte command in new byte[] { 1, 3, 5, 4 })
+                    foreach (byte b in new byte[] { 0, 3, 4, command, 3, 0x81, 0x01 })
+                        bglib.Parse(b);
+                Assert.False(comm.DiscoverServices(3, new byte[] { 0x00, 0x28 }));
+                Assert.False(comm.DiscoverAttributes(3, 1, 0xFFFF));
+                Assert.False(comm.WriteAttribute(3, 0x10, new byte[] { 2 }));
+                Assert.False(comm.ReadAttribute(3, 0x10));
             }
             finally
             {

@@ -116,6 +116,16 @@ namespace CYVATRA.Tests
         }
 
         [Fact]
+        public void ScanPanelDisposedWithItsFormStopsTakingScanResults()
+        {
+            var form = new MainForm();
+            ((ScanPanel)form.Controls.Find("scanPanel1", true)[0]).SetParent(form);
+            Assert.NotNull(Field(LEInterfaceBase.Instance(), "scanHandler"));
+            form.Dispose();
+            Assert.Null(Field(LEInterfaceBase.Instance(), "scanHandler"));
+        }
+
+        [Fact]
         public void ScanResponseReachesTheScanSubscriberAndTheNameFilterDropsForeignDevices()
         {
             Preferences.Instance.setLeFilter(true);
@@ -171,11 +181,11 @@ namespace CYVATRA.Tests
                 Feed(leComm, Packet(0, 4, 5, Bytes(0, ok)), Packet(0x80, 4, 1, Bytes(0, ok, 0, 0)), Packet(0x80, 4, 1, Bytes(0, ok, 0, 0)));
                 Assert.Equal(LEDevice.STATE_LISTEN_MEAS, ((List<LEDevice>)Field(leComm, "_connectedDevices"))[0].connectionState);
 
-                // Button held (flag 2): shown, not recorded; released: recorded.
+                // Millimetres (flag 1). Button held (flag 2): shown, not recorded; released: recorded.
                 byte[] valueEvent(byte flags) => Packet(0x80, 4, 5, Bytes(0, 0x10, 0, 1, (byte)14, TiValue(flags, "12,345")));
-                Feed(leComm, valueEvent(2));
+                Feed(leComm, valueEvent(3));
                 Assert.Null(control.ReturnData());
-                Feed(leComm, valueEvent(0));
+                Feed(leComm, valueEvent(1));
                 var data = control.ReturnData().data;
                 Assert.Equal(12.345, Assert.Single(data).valDouble());
                 Assert.Equal("mm", data[0].unit);

@@ -25,9 +25,9 @@ namespace CYVATRA
             {
                 foreach (var val in Preferences.Instance.getPortList())
                 {
-                    // The saved list is split on ';' and keeps its trailing empty entry, for
-                    // example "COM3;COM5;" gives "COM3", "COM5" and "". This prefix check drops
-                    // that entry and any other non-port text.
+                    // The saved list is split on ';' without empty entries, for example
+                    // "COM3;COM5;" gives "COM3" and "COM5". This prefix check drops any non-port
+                    // text.
                     if (val.StartsWith("COM"))
                     {
                         // In manual mode the port name also serves as the path, and the port is
@@ -42,14 +42,14 @@ namespace CYVATRA
                 {
                     // MSSerial_PortName in root\WMI lists serial ports together with their PnP
                     // instance names.
-                    var searcher = new ManagementObjectSearcher(@"root\WMI", "SELECT * FROM MSSerial_PortName");
-                    var mybjectItems = searcher.Get();
+                    using var searcher = new ManagementObjectSearcher(@"root\WMI", "SELECT * FROM MSSerial_PortName");
+                    using var mybjectItems = searcher.Get();
                     foreach (ManagementObject queryObj in mybjectItems)
                     {
 
-                        // Only devices whose instance name holds this VID/PID string are kept.
-                        // Every other serial port is ignored.
-                        if (queryObj["InstanceName"].ToString().Contains("USB\\VID_2458&PID_0001"))
+                        // Only the dongle's own VID/PID and the UART bridge's are kept. Every
+                        // other serial port is ignored.
+                        if (queryObj["InstanceName"].ToString().Contains("USB\\VID_2458&PID_0001") || queryObj["InstanceName"].ToString().Contains("USB\\VID_10C4&PID_EA60"))
                         {
                             bool isUart = queryObj["InstanceName"].ToString().Contains("USB\\VID_10C4&PID_EA60");
 

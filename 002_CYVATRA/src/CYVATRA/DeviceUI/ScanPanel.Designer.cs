@@ -12,6 +12,11 @@ namespace CYVATRA.DeviceUI
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                // Disposing through the parent does not reach the Dispose() that hides the base one.
+                CYVATRA.LE.LEInterfaceBase.Instance().scanUnsubscribe();
+            }
             base.Dispose(disposing);
         }
 

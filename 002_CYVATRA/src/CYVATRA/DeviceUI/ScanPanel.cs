@@ -132,7 +132,8 @@ namespace CYVATRA.DeviceUI
         /* Remove stale found device */
         public void updateDevices()
         {
-            foreach (Object d in flowLayoutPanelDevices.Controls)
+            // A copy of the list, so removing an item does not skip the one after it.
+            foreach (Object d in flowLayoutPanelDevices.Controls.Cast<Control>().ToList())
             {
                 if (d.GetType() == typeof(ScanItem) )
                 {

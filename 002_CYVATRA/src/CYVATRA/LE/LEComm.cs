@@ -1067,8 +1067,10 @@ namespace CYVATRA.LE
 			}
             if (remove_devices)
             {
-                // The list is cleared outside _locket.
-                _connectedDevices.Clear();
+                lock (_locket)
+                {
+                    _connectedDevices.Clear();
+                }
             }
             _comm.ScanStop();
             if (reset)

@@ -133,7 +133,8 @@ namespace CYVATRA.LE.Parser
                     isUnitMm = true;
                 }
 
-                res = new ParseResult(family, type, isHoldEnabled, isUnitMm, parsedValue);
+                // ParseResult takes the inch flag, so millimetres pass as false.
+                res = new ParseResult(family, type, isHoldEnabled, !isUnitMm, parsedValue);
                 
                 if ((parseExtra) && ((xPos) < length))
                 {

@@ -352,11 +352,10 @@ namespace CYVATRA.DeviceUI.LE.Comm
 
             if (ret)
             {
-                // A timeout returns false, and a nonzero result keeps ret true, so true does not
-                // prove the result was zero.
-                if (Object.Equals(g_gap_att_client_read_result, 0))
+                // A nonzero result is a refused request, as is a timeout.
+                if (!Object.Equals(g_gap_att_client_read_result, 0))
                 {
-                    ret = true;
+                    ret = false;
                 }
             }
             return ret;
@@ -376,10 +375,10 @@ namespace CYVATRA.DeviceUI.LE.Comm
 
             if (ret)
             {
-                // A nonzero result still leaves ret true here; only a timeout gives false.
-                if (Object.Equals(g_gap_att_client_find_result, 0))
+                // A nonzero result gives false, as a timeout does.
+                if (!Object.Equals(g_gap_att_client_find_result, 0))
                 {
-                    ret = true;
+                    ret = false;
                 }
             }
             return ret;
@@ -398,10 +397,10 @@ namespace CYVATRA.DeviceUI.LE.Comm
 
             if (ret)
             {
-                // As in discovery, only the timeout controls the return value.
-                if (Object.Equals(g_gap_attr_write_result, 0))
+                // As in discovery, a nonzero result gives false.
+                if (!Object.Equals(g_gap_attr_write_result, 0))
                 {
-                    ret = true;
+                    ret = false;
                 }
             }
             return ret;
@@ -418,7 +417,7 @@ namespace CYVATRA.DeviceUI.LE.Comm
 
             ret = WaitCmdRetFlag(ref g_gap_attr_read_flag, 500);
 
-            // Unlike the other ATT calls, here a nonzero result does return false.
+            // As in the other ATT calls, a nonzero result returns false.
             if (ret && Object.Equals(g_gap_attr_read_result, 0))
             {
                 ret = true;
@@ -426,6 +425,7 @@ namespace CYVATRA.DeviceUI.LE.Comm
             else
             {
                 DebugWriteLine("Read attr failed!");
+                ret = false;
             }
             return ret;
         }
@@ -966,9 +966,17 @@ namespace CYVATRA.DeviceUI.LE.Comm
                     {
                         DebugWriteLine(String.Format("=> TX ({0}) [ {1}]", commCmd.data.Length, Utils.ByteArrayToHexString(commCmd.data)));
 
-                        // Sent even if the port is not open; any exception there is not caught
-                        // here and would end the thread.
-                        bglib.SendCommand(this._serialAPI, commCmd.data);
+                        // A write that fails (port not open, dongle unplugged) counts as a port
+                        // error, so the next pass resets the port.
+                        try
+                        {
+                            bglib.SendCommand(this._serialAPI, commCmd.data);
+                        }
+                        catch (Exception)
+                        {
+                            DebugWriteLine("TX error");
+                            Interlocked.Exchange(ref _errorGot, 1);
+                        }
                     }
                 }
             }
