@@ -40,5 +40,23 @@ namespace CYVATRA.Tests
                 Settings.Settings.Default.Save();
             }
         }
+
+        [Fact]
+        public void InvalidStoredLeParamsAreReplacedByTheDefaults()
+        {
+            ushort window = Settings.Settings.Default.scan_window;
+            try
+            {
+                // A window larger than the interval fails validation.
+                Settings.Settings.Default.scan_window = 0x4000;
+                Assert.True(Preferences.Instance.GetLeParams().Equals(new DeviceUI.LE.LEParams()));
+                Assert.Equal(new DeviceUI.LE.LEParams().scan_window, Settings.Settings.Default.scan_window);
+            }
+            finally
+            {
+                Settings.Settings.Default.scan_window = window;
+                Settings.Settings.Default.Save();
+            }
+        }
     }
 }

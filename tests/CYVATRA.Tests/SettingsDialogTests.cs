@@ -136,6 +136,8 @@ namespace CYVATRA.Tests
                         d.RecordCurrent();
                         sync.Checked = true;
                         Assert.Single(boxes.Shown);
+                        // The warning has its own text, not the unknown-error one.
+                        Assert.DoesNotContain(Messages.Instance.getMessage(Messages.MessageCode.CODES_COUNT).text[P.GetLangId()], boxes.Shown[0]);
                         Assert.Equal(d == devices[1], sync.Checked);
                     }
                 }

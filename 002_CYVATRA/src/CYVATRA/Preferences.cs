@@ -457,8 +457,9 @@ namespace CYVATRA
         public List<String> getPortList()
         {
             List<String> ret = new List<String>();
-            // Split keeps empty entries, so an empty string gives a list with one "" in it.
-            var split = Settings.Settings.Default.portList.Split(';');
+            // Empty entries, such as the one after the trailing ';', are dropped, so the list
+            // saved back is the same.
+            var split = Settings.Settings.Default.portList.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (var s in split)
             {
                 ret.Add(s);
@@ -526,8 +527,9 @@ namespace CYVATRA
                 return false;
             }
             // Compares against the current stored values, so the listener fires and Save runs only
-            // when something really changed.
-            if (!par.Equals(GetLeParams()))
+            // when something really changed. They are read as stored: GetLeParams would replace
+            // an invalid set by calling back here.
+            if (!par.Equals(new LEParams(Settings.Settings.Default.scan_interval, Settings.Settings.Default.scan_window, (UInt16)Settings.Settings.Default.conn_interval_min, (UInt16)Settings.Settings.Default.conn_interval_max, (UInt16)Settings.Settings.Default.timeout, (UInt16)Settings.Settings.Default.latency)))
             {
                 Settings.Settings.Default.scan_interval = par.scan_interval;
                 Settings.Settings.Default.scan_window = par.scan_window;

@@ -382,19 +382,19 @@ namespace CYVATRA.Dialogs
             messages.Add(data);
 
             data.type = MessageType.INFO_TYPE;
-            data.code = MessageCode.INFO_EXPORT_NO_DATA;
+            data.code = MessageCode.WARNING_CANNOT_START_SYNC_READ_MODE;
             data.header = ErrorHeaderMsg;
-            data.text = new string[]{   "Данные для экспорта отсутствуют",
-                                        "Дані для експорта відсутні",
-                                        "No data to export",
-                                        "No data to export",
-                                        "Nessun dato di esportazione disponibile",
-                                        "No hay datos para exportar",
-                                        "Žádná data k exportu",
-                                        "Dışa aktarılacak veri yok",
-                                        "Brak danych do wyeksportowania",
-                                        "Aucune donnée à exporter",
-                                        "Nincs exportálható adat"
+            data.text = new string[]{   "Невозможно включить режим синхронного чтения: у устройств разное количество измерений",
+                                        "Неможливо увімкнути режим синхронного читання: у пристроїв різна кількість вимірювань",
+                                        "Cannot start synchronized read mode: the devices hold different numbers of readings",
+                                        "Synchroner Lesemodus kann nicht gestartet werden: die Geräte haben unterschiedlich viele Messwerte",
+                                        "Impossibile avviare la lettura sincronizzata: i dispositivi hanno un numero diverso di letture",
+                                        "No se puede iniciar la lectura sincronizada: los dispositivos tienen distinto número de lecturas",
+                                        "Synchronizované čtení nelze spustit: zařízení mají různý počet měření",
+                                        "Senkronize okuma başlatılamıyor: cihazlardaki okuma sayıları farklı",
+                                        "Nie można włączyć odczytu synchronicznego: urządzenia mają różną liczbę pomiarów",
+                                        "Impossible de démarrer la lecture synchronisée : les appareils n'ont pas le même nombre de mesures",
+                                        "A szinkron olvasás nem indítható: az eszközök mérésszáma eltérő"
                                      };
             messages.Add(data);
 
