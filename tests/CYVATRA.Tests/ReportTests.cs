@@ -60,6 +60,13 @@ namespace CYVATRA.Tests
                 lines.Skip(1));
             // A path that cannot be written fails.
             Assert.False(CsvReport.Make(Path.Combine(path, "x", "y.csv"), sess, fields));
+
+            // The milliseconds keep three digits: 7 ms is ".007".
+            sess.measurements[0].data[0].time = new DateTime(2026, 1, 1, 9, 5, 3, 7);
+            fields["checkBoxTime"] = true;
+            Assert.True(CsvReport.Make(path, sess, fields));
+            Assert.Equal("1;9:5:3.007;2;mm;", File.ReadAllLines(path)[7]);
+            File.Delete(path);
         }
 
         [Fact]
@@ -69,18 +76,21 @@ namespace CYVATRA.Tests
             string path = dir + "\\out.xls";
             var fields = new TemplateSelect().getVisibleFields();
             fields["checkBoxMacAddress"] = fields["checkBoxOperationNum"] = false;
+            Measurement first = Meas("1", 3, "mm", 1.5);
+            first.data[0].time = new DateTime(2026, 1, 1, 9, 5, 3, 7);
             using (var boxes = new MessageBoxes())
             {
-                ExcelReport.Instance.MakeReportGeneric(path, new Session(new List<Measurement> { Meas("1", 3, "mm", 1.5), Meas("2", 3, "inch", 2.5) }), fields);
+                ExcelReport.Instance.MakeReportGeneric(path, new Session(new List<Measurement> { first, Meas("2", 3, "inch", 2.5) }), fields);
                 Assert.Contains(boxes.Shown, s => s.EndsWith(string.Format(Text(Messages.MessageCode.INFO_REPORT_SAVED), path)));
             }
             string[] rows = File.ReadAllLines(path);
             Assert.StartsWith(DateTime.Now.ToShortDateString() + "\t", rows[0]);
             // MAC and numbering off: three device lines from row 3, MIN..MAX, a blank row, then
-            // time, value and unit under each device's block, the second one 5 columns right.
+            // time (7 ms as ".007"), value and unit under each device's block, the second one 5
+            // columns right.
             Assert.StartsWith("Serial number:\tS1\t\t\t\tSerial number:\tS2", rows[3]);
             Assert.StartsWith("MIN:\t" + 1.5 + "\t", rows[5]);
-            Assert.Matches("^[^\t]+\t" + 1.5 + "\tmm\t\t\t[^\t]+\t" + 2.5 + "\tinch$", rows[9]);
+            Assert.Matches("^9:5:3\\.007\t" + 1.5 + "\tmm\t\t\t[^\t]+\t" + 2.5 + "\tinch$", rows[9]);
             Directory.Delete(dir, true);
             File.Delete(path);
         }

@@ -615,8 +615,8 @@ namespace CYVATRA
 
                     if (fieldsList["checkBoxTime"])
                     {
-                        // Parts are not zero-padded, so 9:05:03.070 appears as 9:5:3.70.
-                        worksheet.Cells[row, fieldCounter++] = item.time.Hour.ToString() + ":" + item.time.Minute.ToString() + ":" + item.time.Second.ToString() + "." + item.time.Millisecond.ToString();
+                        // Only the milliseconds are zero-padded, so 9:05:03.070 appears as 9:5:3.070.
+                        worksheet.Cells[row, fieldCounter++] = item.time.Hour.ToString() + ":" + item.time.Minute.ToString() + ":" + item.time.Second.ToString() + "." + item.time.Millisecond.ToString("D3");
                     }
 
                     if (fieldsList["checkBoxValue"])

@@ -50,9 +50,9 @@ namespace CYVATRA
         public static string StrTrimNoAllowsFilesystem(string str)
         {
             // Permitted set for a single file name: Latin and Cyrillic letters (including і, є,
-            // ї), digits, space and a few punctuation marks. Backslash and colon are absent, so
-            // "a:\b" becomes "ab"; '/' stays in.
-            string StrNoAllows = "!&_№@abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ1234567890-+,.()/абвгдеёжзийклмнопрстуфхцчшщъыьэюяієїАБВГДЕЁЖЗИЙКЛМНОПРСТУФХЦЧШЩЪЫЬЭЮЯІЄЇ ";
+            // ї), digits, space and a few punctuation marks. Backslash, slash and colon are
+            // absent, so "a:\b/c" becomes "abc".
+            string StrNoAllows = "!&_№@abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ1234567890-+,.()абвгдеёжзийклмнопрстуфхцчшщъыьэюяієїАБВГДЕЁЖЗИЙКЛМНОПРСТУФХЦЧШЩЪЫЬЭЮЯІЄЇ ";
 
             char[] charslist = str.ToCharArray();
             char[] checklist = StrNoAllows.ToCharArray();
@@ -80,8 +80,8 @@ namespace CYVATRA
         //---------------------------------------------------------------------------------------------
         public static string StrTrimNoAllowsPath(string str)
         {
-            // Same filter as StrTrimNoAllowsFilesystem, but ':' and '\' are also allowed so a full
-            // path like "C:\Data\x.txt" passes through whole.
+            // Same filter as StrTrimNoAllowsFilesystem, but ':', '\' and '/' are also allowed so a
+            // full path like "C:\Data\x.txt" passes through whole.
             string StrNoAllows = "_:\\!&№@abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ1234567890-+,.()/абвгдеёжзийклмнопрстуфхцчшщъыьэюяієїАБВГДЕЁЖЗИЙКЛМНОПРСТУФХЦЧШЩЪЫЬЭЮЯІЄЇ ";
 
             char[] charslist = str.ToCharArray();

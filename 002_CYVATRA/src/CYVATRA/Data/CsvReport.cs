@@ -107,11 +107,11 @@ namespace CYVATRA.Data
                     }
                     if (fieldsList["checkBoxTime"])
                     {
-                        // Parts are not padded: 9:05:03.007 is written as 9:5:3.7.
+                        // Only the milliseconds are padded: 9:05:03.007 is written as 9:5:3.007.
                         strBuilder.Append(di.time.Hour.ToString() + ":" +
                         di.time.Minute.ToString() + ":" +
                         di.time.Second.ToString() + "." +
-                        di.time.Millisecond.ToString()
+                        di.time.Millisecond.ToString("D3")
                         );
                         strBuilder.Append(cellSeparator);
                     }

@@ -10,7 +10,7 @@ namespace CYVATRA.Data
     /// </summary>
     public class Measurement
     {
-        public Measurement(BindingList<DataItem> _data, Device _dev)
+        public Measurement(BindingList<DataItem> _data, DeviceDb.Device _dev)
         {
             data = _data;
             device = _dev;
