@@ -775,6 +775,8 @@ namespace CYVATRA
 
                         writer.Close();
                     }
+                    // The listener's writer buffers; its lines go out before the stream closes.
+                    Trace.Flush();
                     if (ostrm != null)
                         ostrm.Close();
                 }

@@ -45,8 +45,21 @@ namespace CYVATRA
 
         private void FinishWebRequest(IAsyncResult result)
         {
-            // EndGetResponse runs on a thread-pool thread; if it throws, started is never reset.
-            response = request.EndGetResponse(result);
+            // Runs on a thread-pool thread. A network or server failure leaves response null.
+            try
+            {
+                response = request.EndGetResponse(result);
+                // Nothing reads the body, so the connection is released at once.
+                response.Close();
+            }
+            catch (WebException)
+            {
+            }
+            // A request is sent only once, so the next start sends a fresh copy of it.
+            HttpWebRequest next = (HttpWebRequest)WebRequest.Create(request.RequestUri);
+            next.UserAgent = ((HttpWebRequest)request).UserAgent;
+            next.Credentials = request.Credentials;
+            request = next;
             started = false;
         }
     }
