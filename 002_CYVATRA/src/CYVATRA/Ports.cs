@@ -47,12 +47,11 @@ namespace CYVATRA
                     foreach (ManagementObject queryObj in mybjectItems)
                     {
 
+                        bool isUart = queryObj["InstanceName"].ToString().Contains("USB\\VID_10C4&PID_EA60");
                         // Only the dongle's own VID/PID and the UART bridge's are kept. Every
                         // other serial port is ignored.
-                        if (queryObj["InstanceName"].ToString().Contains("USB\\VID_2458&PID_0001") || queryObj["InstanceName"].ToString().Contains("USB\\VID_10C4&PID_EA60"))
+                        if (queryObj["InstanceName"].ToString().Contains("USB\\VID_2458&PID_0001") || isUart)
                         {
-                            bool isUart = queryObj["InstanceName"].ToString().Contains("USB\\VID_10C4&PID_EA60");
-
                             // Inactive entries, such as unplugged devices that are still
                             // registered, are skipped.
                             if ((bool)queryObj["Active"] == true)
