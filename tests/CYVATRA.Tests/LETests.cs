@@ -179,7 +179,7 @@ namespace CYVATRA.Tests
                 Feed(leComm, Packet(0x80, 4, 2, Bytes(0, 1, 0, 0x20, 0, 16, tiService)), Packet(0, 4, 3, Bytes(0, ok)), Packet(0x80, 4, 1, Bytes(0, ok, 0, 0)));
                 Feed(leComm, Packet(0x80, 4, 4, Bytes(0, 0x10, 0, 16, tiData)), Packet(0x80, 4, 4, Bytes(0, 0x11, 0, 2, 0x02, 0x29)));
                 Feed(leComm, Packet(0, 4, 5, Bytes(0, ok)), Packet(0x80, 4, 1, Bytes(0, ok, 0, 0)), Packet(0x80, 4, 1, Bytes(0, ok, 0, 0)));
-                Assert.Equal(LEDevice.STATE_LISTEN_MEAS, ((List<LEDevice>)Field(leComm, "_connectedDevices"))[0].connectionState);
+                Assert.Equal(LEDevice.STATE_LISTENING_MEASUREMENTS, ((List<LEDevice>)Field(leComm, "_connectedDevices"))[0].connectionState);
 
                 // Millimetres (flag 1). Button held (flag 2): shown, not recorded; released: recorded.
                 byte[] valueEvent(byte flags) => Packet(0x80, 4, 5, Bytes(0, 0x10, 0, 1, (byte)14, TiValue(flags, "12,345")));

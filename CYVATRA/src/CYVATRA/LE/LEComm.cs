@@ -109,7 +109,7 @@ namespace CYVATRA.LE
             // start worker thread
 			_workerThread = new Thread(new ThreadStart(ThreadRun));
 			// From here on the dongle and the device list are owned by the worker thread. Public
-			// methods only enqueue commands or read fields under _locket.
+			// methods only enqueue commands or read fields under _lock.
 			_workerThread.Start();
 		}
         /*
@@ -139,7 +139,7 @@ namespace CYVATRA.LE
 		public bool LEComm_IsAttached()
 		{
 			bool currState = false;
-			lock (_locket)
+			lock (_lock)
 			{
 				currState = g_is_attached;
 			}
@@ -162,12 +162,12 @@ namespace CYVATRA.LE
         public bool LEComm_DeviceAdv(string mac)
         {
             bool attached = false;
-		    lock (_locket)
+		    lock (_lock)
 		    {
-                LEDevice newDevice = _connectedDevices.Find(LEDevice.ByAddrStr(mac));
-			    if (newDevice != null)
+                LEDevice device = _connectedDevices.Find(LEDevice.ByAddrStr(mac));
+			    if (device != null)
 			    {
-				    attached = newDevice.isAdvertise;
+				    attached = device.isAdvertise;
 			    }
 		    }
             return attached;
@@ -176,13 +176,13 @@ namespace CYVATRA.LE
         public uint LEComm_attachedDevices()
         {
             uint count = 0;
-		    lock (_locket)
+		    lock (_lock)
 		    {
                 foreach (LEDevice d in _connectedDevices)
                 {
                     // Only devices in a state other than idle or inactive are counted, so this can
                     // be lower than _connectedDevices.Count.
-                    if (d.connectionState != LEDevice.STATE_IDLE && d.connectionState != LEDevice.STATE_INACTIVE)
+                    if (d.connectionState != LEDevice.STATE_STANDBY && d.connectionState != LEDevice.STATE_INACTIVE)
                     {
                         count++;
                     }
@@ -231,18 +231,18 @@ namespace CYVATRA.LE
 		public ushort LEComm_DeviceState(string mac)
 		{
 		    ushort state;
-			lock (_locket)
+			lock (_lock)
 			{
-				LEDevice newDevice = _connectedDevices.Find(LEDevice.ByAddrStr(mac));
-				if (newDevice == null)
+				LEDevice device = _connectedDevices.Find(LEDevice.ByAddrStr(mac));
+				if (device == null)
 				{
-					// An unknown address reports STATE_IDLE, the same as a listed device that is
+					// An unknown address reports STATE_STANDBY, the same as a listed device that is
 					// idle.
-					state = LEDevice.STATE_IDLE;
+					state = LEDevice.STATE_STANDBY;
 				}
 				else
 				{
-					state = newDevice.connectionState;
+					state = device.connectionState;
 				}
 			}
             return state;
@@ -250,7 +250,7 @@ namespace CYVATRA.LE
         public bool LEComm_IsAdded(string mac)
         {
             bool retVal = false;
-            lock (_locket)
+            lock (_lock)
             {
                 if (_connectedDevices.Find(LEDevice.ByAddrStr(mac)) != null)
                 {
@@ -324,7 +324,7 @@ namespace CYVATRA.LE
 		public bool LEComm_HasSlot()
 		{
 		    bool hasSlot = false;
-			lock (_locket)
+			lock (_lock)
 			{
 			    // Reflects the list size at the last loop pass, not at the moment of the call. It
 			    // may lag by one 20 ms tick.
@@ -452,39 +452,39 @@ namespace CYVATRA.LE
             bool attached = false;
             // Known devices are updated under the lock, and the scan handler is called only after
             // the lock is released.
-            lock (_locket)
+            lock (_lock)
             {
-                LEDevice newDevice = _connectedDevices.Find(LEDevice.ByAddr(e.sender, e.address_type));
-                if (newDevice != null)
+                LEDevice device = _connectedDevices.Find(LEDevice.ByAddr(e.sender, e.address_type));
+                if (device != null)
                 {
                     attached = true;
                     // A plain advertisement (not a data one) from a device in advertise mode that
                     // is waiting ends the wait with a failure, so the state machine reconnects.
                     if (!isAdv)
                     {
-                        newDevice.waitingAdv = false;
-                        if (newDevice.isAdvertise && newDevice.connectionState == LEDevice.STATE_WAIT)
+                        device.waitingAdv = false;
+                        if (device.isAdvertise && device.connectionState == LEDevice.STATE_ADV_MODE)
                         {
-                            newDevice.connectionFailed(false);
-                            DebugWriteLine("[" + newDevice.Mac + "] Will transition to advertise");
+                            device.connectionFailed(false);
+                            DebugWriteLine("[" + device.Mac + "] Will transition to advertise");
                         }
                     }
                     else
                     {
-                        if (newDevice.isAdvertise)
+                        if (device.isAdvertise)
                         {
-                            parse_res = newDevice.processDataAdv(advdata, advdata.Length);
+                            parse_res = device.processDataAdv(advdata, advdata.Length);
                             if (parse_res != null)
                             {
-                                newDevice.setState(LEDevice.STATE_WAIT);
-                                newDevice.NotifyData(parse_res);
+                                device.setState(LEDevice.STATE_ADV_MODE);
+                                device.NotifyData(parse_res);
                             }
                             else
                             {
                                 // An advertised payload that fails to parse counts as a failure,
                                 // which in time leads to a reconnect.
-                                newDevice.connectionFailed(false);
-                                DebugWriteLine("[" + newDevice.Mac + "] ???");
+                                device.connectionFailed(false);
+                                DebugWriteLine("[" + device.Mac + "] ???");
                             }
                         }
                     }
@@ -514,21 +514,21 @@ namespace CYVATRA.LE
 		 */
         private void process_conn_disconnect(DisconnectedEventArgs e)
         {
-            lock (_locket)
+            lock (_lock)
             {
-                LEDevice newDevice = _connectedDevices.Find(LEDevice.ByConn(e.connection));
-                if (newDevice != null)
+                LEDevice device = _connectedDevices.Find(LEDevice.ByConn(e.connection));
+                if (device != null)
                 {
                     // Devices already waiting, idle or inactive keep their state. Only active
                     // states are moved to failure.
-                    if (newDevice.connectionState != LEDevice.STATE_IDLE && newDevice.connectionState != LEDevice.STATE_WAIT && newDevice.connectionState != LEDevice.STATE_INACTIVE)
+                    if (device.connectionState != LEDevice.STATE_STANDBY && device.connectionState != LEDevice.STATE_ADV_MODE && device.connectionState != LEDevice.STATE_INACTIVE)
                     {
-                        newDevice.connectionFailed(false);
+                        device.connectionFailed(false);
                     }
-                    if (newDevice.connectionState != LEDevice.STATE_IDLE)
+                    if (device.connectionState != LEDevice.STATE_STANDBY)
                     {
-                        newDevice.connectionHdl = LEDevice.INVALID_CONN_HANDLE;
-                        DebugWriteLine("[" + newDevice.Mac + "] Connection disconnect");
+                        device.connectionHdl = LEDevice.HANDLE_INVALID;
+                        DebugWriteLine("[" + device.Mac + "] Connection disconnect");
                     }
                 }
                 else
@@ -541,29 +541,29 @@ namespace CYVATRA.LE
         /*
 		 * See if we have some work to do to each of the devices.
 		 */
-        private bool process_device_state(LEDevice newDevice, bool conn_in_progress)
+        private bool process_device_state(LEDevice device, bool conn_in_progress)
         {
             // A true result means an operation is in progress, which blocks other devices from
             // starting a connection in the same pass.
             bool result = false;
-            switch (newDevice.connectionState)
+            switch (device.connectionState)
             {
-                case LEDevice.STATE_FAIL_TIMEOUT:
+                case LEDevice.STATE_NEED_CONNECT:
                     // Only one connection attempt runs at a time. Scanning is stopped before
                     // connecting.
                     if (!conn_in_progress)
                     {
-                        byte state = LEDevice.INVALID_CONN_HANDLE;
+                        byte state = LEDevice.HANDLE_INVALID;
                         _comm.ScanStop();
-                        if (_comm.StartReading(newDevice.addr, newDevice.type, conn_interval_min, conn_interval_max, timeout, latency, ref state))
+                        if (_comm.StartReading(device.addr, device.type, conn_interval_min, conn_interval_max, timeout, latency, ref state))
                         {
-                            newDevice.connectionStarted(state);
+                            device.connectionStarted(state);
                             result = true;
                         }
-                        else if (newDevice.connectionState != LEDevice.STATE_WAIT)
+                        else if (device.connectionState != LEDevice.STATE_ADV_MODE)
                         {
-                            newDevice.connectionFailed(true);
-                            DebugWriteLine("[" + newDevice.Mac + "] Connection failed to start");
+                            device.connectionFailed(true);
+                            DebugWriteLine("[" + device.Mac + "] Connection failed to start");
                         }
                     }
                     else
@@ -571,71 +571,71 @@ namespace CYVATRA.LE
                         result = false;
                     }
                     break;
-                case LEDevice.STATE_CONN:
-                    if (newDevice.isConnTimeout())
+                case LEDevice.STATE_CONNECTING:
+                    if (device.isConnTimeout())
                     {
-                        newDevice.connectionFailed(true);
-                        DebugWriteLine("[" + newDevice.Mac + "] Connection timeout");
+                        device.connectionFailed(true);
+                        DebugWriteLine("[" + device.Mac + "] Connection timeout");
                     }
                     else
                     {
                         result = true;
                     }
                     break;
-                case LEDevice.STATE_DISCOVER_SERVICES:
-                case LEDevice.STATE_DISCOVER_ATTRS:
-                case LEDevice.STATE_ENABLE_DATA_NOT:
+                case LEDevice.STATE_FINDING_SERVICES:
+                case LEDevice.STATE_FINDING_ATTRIBUTES:
+                case LEDevice.STATE_ENABLE_DATA:
                     result = false;
                     break;
 
-                case LEDevice.STATE_LISTEN_MEAS:
-                    if (newDevice.bootToAdvertise)
+                case LEDevice.STATE_LISTENING_MEASUREMENTS:
+                    if (device.bootToAdvertise)
                     {
-                        DebugWriteLine("[" + newDevice.Mac + "] Transition to advertise");
-                        newDevice.bootToAdvertise = false;
-                        newDevice.setState(LEDevice.STATE_CMD_ADV);
+                        DebugWriteLine("[" + device.Mac + "] Transition to advertise");
+                        device.bootToAdvertise = false;
+                        device.setState(LEDevice.STATE_ADV_MODE);
                         // Writing 2 to the settings attribute switches the device to advertise
                         // mode. The write result is not checked.
-                        _comm.WriteAttribute((byte)newDevice.connectionHdl, newDevice.att_handle_settings, new byte[] { 2 });
+                        _comm.WriteAttribute((byte)device.connectionHdl, device.att_handle_settings, new byte[] { 2 });
                     }
                     else
                     {
                         // Polling runs only when notifications are off. A random jitter of -100 to
                         // +199 ms on the 500 ms interval keeps several devices from polling in
                         // step, so the effective interval is 400 to 699 ms.
-                        if ((!g_use_notifications) && ((Utils.getTimestamp() - newDevice.lastDataRequest) > (DATA_REQUEST_INTERVAL + rnd.Next(-100, 200))))
+                        if ((!g_use_notifications) && ((Utils.getTimestamp() - device.lastDataRequest) > (DATA_REQUEST_INTERVAL + rnd.Next(-100, 200))))
                         {
-                            newDevice.lastDataRequest = Utils.getTimestamp();
-                            DebugWriteLine("[" + newDevice.Mac + "] Requesting data");
-                            if (false == _comm.ReadAttribute((byte)newDevice.connectionHdl, newDevice.att_handle_measurement))
+                            device.lastDataRequest = Utils.getTimestamp();
+                            DebugWriteLine("[" + device.Mac + "] Requesting data");
+                            if (false == _comm.ReadAttribute((byte)device.connectionHdl, device.att_handle_measurement))
                             {
-                                DebugWriteLine("[" + newDevice.Mac + "] Request data failed");
-                                newDevice.connectionFailed(false);
+                                DebugWriteLine("[" + device.Mac + "] Request data failed");
+                                device.connectionFailed(false);
                             }
                         }
                     }
                     break;
 
-                case LEDevice.STATE_FAIL:
-                    if (newDevice.connectionHdl != LEDevice.INVALID_CONN_HANDLE)
+                case LEDevice.STATE_CONNECTION_FAIL:
+                    if (device.connectionHdl != LEDevice.HANDLE_INVALID)
                     {
-                        _comm.ConnectionDisconnect((byte)newDevice.connectionHdl);
+                        _comm.ConnectionDisconnect((byte)device.connectionHdl);
                         _comm.ScanStop();
-                        newDevice.connectionHdl = LEDevice.INVALID_CONN_HANDLE;
+                        device.connectionHdl = LEDevice.HANDLE_INVALID;
                     }
                     // Retry happens only after the fail timeout has elapsed, and never while an
                     // advertisement is still expected.
-                    if ((false == newDevice.waitingAdv) && newDevice.isFailTimeout())
+                    if ((false == device.waitingAdv) && device.isFailTimeout())
                     {
-                        newDevice.setState(LEDevice.STATE_FAIL_TIMEOUT);
+                        device.setState(LEDevice.STATE_NEED_CONNECT);
                     }
                     break;
 
-                case LEDevice.STATE_DISCONNECT:
-                    if (newDevice.connectionHdl != LEDevice.INVALID_CONN_HANDLE)
+                case LEDevice.STATE_INCOMPATIBLE:
+                    if (device.connectionHdl != LEDevice.HANDLE_INVALID)
                     {
-                        _comm.ConnectionDisconnect((byte)newDevice.connectionHdl);
-                        newDevice.connectionHdl = LEDevice.INVALID_CONN_HANDLE;
+                        _comm.ConnectionDisconnect((byte)device.connectionHdl);
+                        device.connectionHdl = LEDevice.HANDLE_INVALID;
                     }
                     break;
 
@@ -651,22 +651,22 @@ namespace CYVATRA.LE
 		 */
 		private void process_conn_status(StatusEventArgs evt)
 		{
-			lock (_locket)
+			lock (_lock)
 			{
-				LEDevice newDevice = _connectedDevices.Find(LEDevice.ByAddr(evt.address, evt.address_type));
-				if (newDevice != null)
+				LEDevice device = _connectedDevices.Find(LEDevice.ByAddr(evt.address, evt.address_type));
+				if (device != null)
 				{
 					// Service discovery starts only on the started flag. Any other flag set is
 					// just logged.
 					if ((evt.flags & LEDevice.CONNFLAG_STARTED) == LEDevice.CONNFLAG_STARTED)
 					{
-						newDevice.connectionHdl = evt.connection;
-						newDevice.setState(LEDevice.STATE_DISCOVER_SERVICES);
+						device.connectionHdl = evt.connection;
+						device.setState(LEDevice.STATE_FINDING_SERVICES);
 						// start service discovery
-						if (!_comm.DiscoverServices((byte)newDevice.connectionHdl, new byte[] { 0x00, 0x28 }))
+						if (!_comm.DiscoverServices((byte)device.connectionHdl, new byte[] { 0x00, 0x28 }))
 						{
-							newDevice.connectionFailed(false);
-							DebugWriteLine("[" + newDevice.Mac + "] Service discovery failed");
+							device.connectionFailed(false);
+							DebugWriteLine("[" + device.Mac + "] Service discovery failed");
 						}
 					}
 					else
@@ -682,12 +682,12 @@ namespace CYVATRA.LE
 		 */
         private void process_group_found(GroupFoundEventArgs evt)
         {
-            lock (_locket)
+            lock (_lock)
             {
-                LEDevice newDevice = _connectedDevices.Find(LEDevice.ByConn(evt.connection));
-                if (newDevice != null)
+                LEDevice device = _connectedDevices.Find(LEDevice.ByConn(evt.connection));
+                if (device != null)
                 {
-                    if (newDevice.processService(evt.uuid, evt.start, evt.end))
+                    if (device.processService(evt.uuid, evt.start, evt.end))
                     {
                         DebugWriteLine(string.Format("Found attr group: start={0}, end={1}", evt.start, evt.end) + System.Environment.NewLine);
                     }
@@ -700,12 +700,12 @@ namespace CYVATRA.LE
 		 */
         private void process_info_found(FindInformationFoundEventArgs evt)
         {
-            lock (_locket)
+            lock (_lock)
             {
-                LEDevice newDevice = _connectedDevices.Find(LEDevice.ByConn(evt.connection));
-                if (newDevice != null)
+                LEDevice device = _connectedDevices.Find(LEDevice.ByConn(evt.connection));
+                if (device != null)
                 {
-                    if (newDevice.processAttribute(evt.uuid, evt.chrhandle))
+                    if (device.processAttribute(evt.uuid, evt.chrhandle))
                     {
                         DebugWriteLine(string.Format("Using attribute w/UUID: handle={0}", evt.chrhandle) + System.Environment.NewLine);
                     }
@@ -719,71 +719,71 @@ namespace CYVATRA.LE
 		 */
         private void process_procedure_completed(ProcedureCompletedEventArgs evt)
         {
-            lock (_locket)
+            lock (_lock)
             {
-                LEDevice newDevice = _connectedDevices.Find(LEDevice.ByConn(evt.connection));
-                if (newDevice == null)
+                LEDevice device = _connectedDevices.Find(LEDevice.ByConn(evt.connection));
+                if (device == null)
                 {
                     return;
                 }
-                DebugWriteLine("[" + newDevice.Mac + "] ATT procedure completed");
+                DebugWriteLine("[" + device.Mac + "] ATT procedure completed");
                 if (evt.result != 0)
                 {
-                    newDevice.connectionFailed(false);
-                    DebugWriteLine("[" + newDevice.Mac + "] ATT procedure failed");
+                    device.connectionFailed(false);
+                    DebugWriteLine("[" + device.Mac + "] ATT procedure failed");
                 }
                 else
                 {
-                    if (newDevice.connectionState == LEDevice.STATE_DISCOVER_SERVICES)
+                    if (device.connectionState == LEDevice.STATE_FINDING_SERVICES)
                     {
                         // An end handle of 0 means processService never matched the data service,
                         // so the device is told to disconnect.
-                        if (newDevice.att_handlesearch_end > 0)
+                        if (device.att_handlesearch_end > 0)
                         {
-                            DebugWriteLine("[" + newDevice.Mac + "] Starting attribute discover");
-                            newDevice.setState(LEDevice.STATE_DISCOVER_ATTRS);
+                            DebugWriteLine("[" + device.Mac + "] Starting attribute discover");
+                            device.setState(LEDevice.STATE_FINDING_ATTRIBUTES);
                             // start attr discovery
-                            if (!_comm.DiscoverAttributes((byte)newDevice.connectionHdl, newDevice.att_handlesearch_start, newDevice.att_handlesearch_end))
+                            if (!_comm.DiscoverAttributes((byte)device.connectionHdl, device.att_handlesearch_start, device.att_handlesearch_end))
                             {
-                                newDevice.connectionFailed(false);
-                                DebugWriteLine("[" + newDevice.Mac + "] Discover attrs failed");
+                                device.connectionFailed(false);
+                                DebugWriteLine("[" + device.Mac + "] Discover attrs failed");
                             }
                         }
                         else
                         {
-                            DebugWriteLine("[" + newDevice.Mac + "] Could not find 'Data' service" + System.Environment.NewLine);
-                            newDevice.setState(LEDevice.STATE_DISCONNECT);
+                            DebugWriteLine("[" + device.Mac + "] Could not find 'Data' service" + System.Environment.NewLine);
+                            device.setState(LEDevice.STATE_INCOMPATIBLE);
                         }
                     }
-                    else if (newDevice.connectionState == LEDevice.STATE_DISCOVER_ATTRS)
+                    else if (device.connectionState == LEDevice.STATE_FINDING_ATTRIBUTES)
                     {
-                        if (newDevice.att_handle_measurement_ccc > 0)
+                        if (device.att_handle_measurement_ccc > 0)
                         {
-                            if (newDevice.isAdvertise)
+                            if (device.isAdvertise)
                             {
-                                DebugWriteLine("[" + newDevice.Mac + "] Transition to advertise");
-                                newDevice.bootToAdvertise = false;
-                                newDevice.setState(LEDevice.STATE_CMD_ADV);
-                                _comm.WriteAttribute((byte)newDevice.connectionHdl, newDevice.att_handle_settings, new byte[] { 2 });
+                                DebugWriteLine("[" + device.Mac + "] Transition to advertise");
+                                device.bootToAdvertise = false;
+                                device.setState(LEDevice.STATE_ADV_MODE);
+                                _comm.WriteAttribute((byte)device.connectionHdl, device.att_handle_settings, new byte[] { 2 });
                             }
                             else if (g_use_notifications)
                             {
                                 // enable data notifications
-                                newDevice.setState(LEDevice.STATE_ENABLE_DATA_NOT);
-                                DebugWriteLine("[" + newDevice.Mac + "] Enabling data notifications");
+                                device.setState(LEDevice.STATE_ENABLE_DATA);
+                                DebugWriteLine("[" + device.Mac + "] Enabling data notifications");
                                 // Writing 0x0001 to the CCC descriptor enables notifications. The
                                 // transition to listening happens on the next procedure-completed
                                 // event.
-                                if (!_comm.WriteAttribute((byte)newDevice.connectionHdl, newDevice.att_handle_measurement_ccc, new byte[] { 0x1, 0x0 }))
+                                if (!_comm.WriteAttribute((byte)device.connectionHdl, device.att_handle_measurement_ccc, new byte[] { 0x1, 0x0 }))
                                 {
-                                    DebugWriteLine("[" + newDevice.Mac + "] Enabling data notifications failed");
-                                    newDevice.connectionFailed(false);
+                                    DebugWriteLine("[" + device.Mac + "] Enabling data notifications failed");
+                                    device.connectionFailed(false);
                                 }
                             }
                             else
                             {
-                                DebugWriteLine("[" + newDevice.Mac + "] Listening measurements");
-                                newDevice.setState(LEDevice.STATE_LISTEN_MEAS);
+                                DebugWriteLine("[" + device.Mac + "] Listening measurements");
+                                device.setState(LEDevice.STATE_LISTENING_MEASUREMENTS);
                                 // Polling mode starts listening at once because no write is
                                 // pending.
                                 return;
@@ -791,18 +791,18 @@ namespace CYVATRA.LE
                         }
                         else
                         {
-                            DebugWriteLine("[" + newDevice.Mac + "] Could not find 'Data source' measurement attribute" + System.Environment.NewLine);
-                            newDevice.setState(LEDevice.STATE_DISCONNECT);
+                            DebugWriteLine("[" + device.Mac + "] Could not find 'Data source' measurement attribute" + System.Environment.NewLine);
+                            device.setState(LEDevice.STATE_INCOMPATIBLE);
                         }
                     }
-                    else if (newDevice.connectionState == LEDevice.STATE_ENABLE_DATA_NOT)
+                    else if (device.connectionState == LEDevice.STATE_ENABLE_DATA)
                     {
-                        DebugWriteLine("[" + newDevice.Mac + "] Listening measurements");
-                        newDevice.setState(LEDevice.STATE_LISTEN_MEAS);
+                        DebugWriteLine("[" + device.Mac + "] Listening measurements");
+                        device.setState(LEDevice.STATE_LISTENING_MEASUREMENTS);
                     }
                     else
                     {
-                        DebugWriteLine("[" + newDevice.Mac + "] Unhandled ATT complete in state " + (int)newDevice.connectionState);
+                        DebugWriteLine("[" + device.Mac + "] Unhandled ATT complete in state " + (int)device.connectionState);
                     }
                 }
             }
@@ -814,18 +814,18 @@ namespace CYVATRA.LE
 		 */
         private void process_attr_value(AttributeValueEventArgs e)
         {
-            lock (_locket)
+            lock (_lock)
             {
-                LEDevice newDevice = _connectedDevices.Find(LEDevice.ByConn(e.connection));
-                if (newDevice != null)
+                LEDevice device = _connectedDevices.Find(LEDevice.ByConn(e.connection));
+                if (device != null)
                 {
                     // Values from any attribute other than the measurement handle are ignored.
-                    if (e.atthandle == newDevice.att_handle_measurement)
+                    if (e.atthandle == device.att_handle_measurement)
                     {
-                        ParseResult res = newDevice.processData(e.value, e.value.Length);
+                        ParseResult res = device.processData(e.value, e.value.Length);
                         if (res != null)
                         {
-                            newDevice.NotifyData(res);
+                            device.NotifyData(res);
                         }
                     }
                 }
@@ -886,7 +886,7 @@ namespace CYVATRA.LE
                 // tick.
                 Thread.Sleep(20);
                 LECommand cmd;
-                lock (_locket)
+                lock (_lock)
                 {
                     g_has_empty_slot = _connectedDevices.Count < MAX_CONNECTIONS;
                 }
@@ -916,7 +916,7 @@ namespace CYVATRA.LE
                                 {
                                     _comm.ConnectionDisconnect(hdl_idx);
                                 }
-                                lock (_locket)
+                                lock (_lock)
                                 {
                                     foreach (LEDevice device in _connectedDevices)
                                     {
@@ -924,15 +924,15 @@ namespace CYVATRA.LE
                                     }
                                 }
                                 _comm.ScanStart(false);
-                                lock (_locket)
+                                lock (_lock)
                                 {
                                     foreach (LEDevice device in _connectedDevices)
                                     {
-                                        if ((device.connectionState != LEDevice.STATE_INACTIVE) && (device.connectionState != LEDevice.STATE_IDLE))
+                                        if ((device.connectionState != LEDevice.STATE_INACTIVE) && (device.connectionState != LEDevice.STATE_STANDBY))
                                         {
-                                            // Active devices are pushed to FAIL_TIMEOUT so the
+                                            // Active devices are pushed to NEED_CONNECT so the
                                             // state machine reconnects them one at a time.
-                                            device.setState(LEDevice.STATE_FAIL_TIMEOUT);
+                                            device.setState(LEDevice.STATE_NEED_CONNECT);
                                         }
                                     }
                                 }
@@ -989,7 +989,7 @@ namespace CYVATRA.LE
                             process_ble_event(evt);
                         }
                         bool process_needed = false;
-                        lock (_locket)
+                        lock (_lock)
                         {
                             foreach (LEDevice device in _connectedDevices)
                             {
@@ -1046,18 +1046,18 @@ namespace CYVATRA.LE
 		private bool StopReading(bool remove_devices, bool reset)
 		{
 			DebugWriteLine("Stop reading all");
-			lock (_locket)
+			lock (_lock)
 			{
 					foreach (LEDevice device in _connectedDevices)
 					{
-						// Devices that are idle, in FAIL_TIMEOUT, or without a valid handle hold
+						// Devices that are idle, in NEED_CONNECT, or without a valid handle hold
 						// no link to close.
-						if ((device.connectionState != LEDevice.STATE_IDLE) && (device.connectionState != LEDevice.STATE_FAIL_TIMEOUT) && (device.connectionHdl != LEDevice.INVALID_CONN_HANDLE))
+						if ((device.connectionState != LEDevice.STATE_STANDBY) && (device.connectionState != LEDevice.STATE_NEED_CONNECT) && (device.connectionHdl != LEDevice.HANDLE_INVALID))
 						{
 							_comm.ConnectionDisconnect((byte)device.connectionHdl);
 							if (!remove_devices)
 							{
-								if ((device.connectionState != LEDevice.STATE_IDLE) && (device.connectionState != LEDevice.STATE_INACTIVE))
+								if ((device.connectionState != LEDevice.STATE_STANDBY) && (device.connectionState != LEDevice.STATE_INACTIVE))
 								{
 									device.connectionFailed(false);
 								}
@@ -1067,7 +1067,7 @@ namespace CYVATRA.LE
 			}
             if (remove_devices)
             {
-                lock (_locket)
+                lock (_lock)
                 {
                     _connectedDevices.Clear();
                 }
@@ -1082,7 +1082,7 @@ namespace CYVATRA.LE
         private void ScheduleReading(string mac, int addrType, LEInterface.LEInterfaceDataHandler newDataHandler, bool isAdvertise)
         {
             DebugWriteLine("Schedule reading[" + mac + "] is advertise[" + isAdvertise + "]");
-            lock (_locket)
+            lock (_lock)
             {
                 LEDevice device = _connectedDevices.Find(LEDevice.ByAddrStr(mac));
                 if (null == device)
@@ -1098,9 +1098,9 @@ namespace CYVATRA.LE
                 }
                 device.isAdvertise = isAdvertise;
                 device.LEInterfaceDataArrived += newDataHandler;
-                // FAIL_TIMEOUT makes the state machine start a connection on the next pass, once
+                // NEED_CONNECT makes the state machine start a connection on the next pass, once
                 // no other device is connecting.
-                device.setState(LEDevice.STATE_FAIL_TIMEOUT);
+                device.setState(LEDevice.STATE_NEED_CONNECT);
                 device.tsConnectionStarted = 0;
             }
         }
@@ -1110,7 +1110,7 @@ namespace CYVATRA.LE
         private bool DisconnectDevice(string mac)
         {
             bool finalResult = false;
-            lock (_locket)
+            lock (_lock)
             {
                 int i = _connectedDevices.FindIndex(LEDevice.ByAddrStr(mac));
                 if (i < 0)
@@ -1120,7 +1120,7 @@ namespace CYVATRA.LE
                 }
                 LEDevice device = _connectedDevices[i];
                 DebugWriteLine("Disconnect device[" + device.Mac + "]");
-                if (device.isConnecting() || device.connectionState == LEDevice.STATE_LISTEN_MEAS)
+                if (device.isConnecting() || device.connectionState == LEDevice.STATE_LISTENING_MEASUREMENTS)
                 {
                     finalResult = _comm.ConnectionDisconnect((byte)device.connectionHdl);
                 }
@@ -1151,7 +1151,7 @@ namespace CYVATRA.LE
 		/*
 		 * For thread synchronization.
 		 */
-		private static readonly object _locket = new object();
+		private static readonly object _lock = new object();
         bool g_has_empty_slot = true;
 	}
 }

@@ -43,20 +43,8 @@ namespace CYVATRA.LE
         public const UInt16 STATE_ADV_MODE = 8;
         public const UInt16 STATE_INCOMPATIBLE = 9;
 
-        // Names LEComm reads, for the states above.
-        public const UInt16 STATE_IDLE = STATE_STANDBY;
-        public const UInt16 STATE_FAIL_TIMEOUT = STATE_NEED_CONNECT;
-        public const UInt16 STATE_CONN = STATE_CONNECTING;
-        public const UInt16 STATE_DISCOVER_SERVICES = STATE_FINDING_SERVICES;
-        public const UInt16 STATE_DISCOVER_ATTRS = STATE_FINDING_ATTRIBUTES;
-        public const UInt16 STATE_ENABLE_DATA_NOT = STATE_ENABLE_DATA;
-        public const UInt16 STATE_LISTEN_MEAS = STATE_LISTENING_MEASUREMENTS;
-        public const UInt16 STATE_FAIL = STATE_CONNECTION_FAIL;
-        public const UInt16 STATE_CMD_ADV = STATE_ADV_MODE;
-        public const UInt16 STATE_WAIT = STATE_ADV_MODE;
-        public const UInt16 STATE_DISCONNECT = STATE_INCOMPATIBLE;
+        // A state nothing sets; LEComm leaves devices in it alone.
         public const UInt16 STATE_INACTIVE = 10;
-        public const byte INVALID_CONN_HANDLE = HANDLE_INVALID;
         // BGAPI connection status flags: connected (0x01) | completed (0x04).
         public const byte CONNFLAG_STARTED = 0x05;
 

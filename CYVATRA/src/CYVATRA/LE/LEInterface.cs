@@ -70,7 +70,7 @@ namespace CYVATRA.LE
         {
             // Device state 6 counts as connected. isConnecting treats 1 to 5 as in progress, and
             // every other value counts as neither.
-            return leComm.LEComm_DeviceState(mac) == 6;
+            return leComm.LEComm_DeviceState(mac) == LEDevice.STATE_LISTENING_MEASUREMENTS;
         }
 
         public bool isAdded(String mac)
@@ -82,7 +82,7 @@ namespace CYVATRA.LE
         {
             // The state is queried twice, so a change between the two calls can give a mixed
             // result.
-            return leComm.LEComm_DeviceState(mac) > 0 && leComm.LEComm_DeviceState(mac) < 6;
+            return leComm.LEComm_DeviceState(mac) > LEDevice.STATE_STANDBY && leComm.LEComm_DeviceState(mac) < LEDevice.STATE_LISTENING_MEASUREMENTS;
         }
 
         public bool setBleParams(DeviceUI.LE.LEParams par)
