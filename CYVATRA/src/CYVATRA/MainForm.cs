@@ -490,14 +490,14 @@ namespace CYVATRA
 
         /// Register indicatorClicked callback event
         /// <param name="cb"> the signature of the callback function </param>
-        public void RegisterInidicatorCallback(IndicatorClickedHandler cb)
+        public void RegisterIndicatorCallback(IndicatorClickedHandler cb)
         {
             this.IndicatorClickedEvent += cb;
         }
 
         /// Unregister indicatorClicked callback event
         /// <param name="cb"> the signature of the callback function </param>
-        public void UnregisterInidicatorCallback(IndicatorClickedHandler cb)
+        public void UnregisterIndicatorCallback(IndicatorClickedHandler cb)
         {
             this.IndicatorClickedEvent -= cb;
         }
@@ -960,7 +960,7 @@ namespace CYVATRA
                 }
             }
             // In synchronised read mode, any drop clears the data of every shown device.
-            if (Preferences.Instance.GetSyncronsedReadDataMode())
+            if (Preferences.Instance.GetSynchronizedReadDataMode())
             {
                 ClearDevicesData();
             }

@@ -43,8 +43,8 @@ namespace CYVATRA
                     // MSSerial_PortName in root\WMI lists serial ports together with their PnP
                     // instance names.
                     using var searcher = new ManagementObjectSearcher(@"root\WMI", "SELECT * FROM MSSerial_PortName");
-                    using var mybjectItems = searcher.Get();
-                    foreach (ManagementObject queryObj in mybjectItems)
+                    using var queryResults = searcher.Get();
+                    foreach (ManagementObject queryObj in queryResults)
                     {
 
                         bool isUart = queryObj["InstanceName"].ToString().Contains("USB\\VID_10C4&PID_EA60");

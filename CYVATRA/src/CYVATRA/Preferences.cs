@@ -572,13 +572,13 @@ namespace CYVATRA
             return activeProcId == procId;
         }
 
-        public void SetSyncronsedReadDataMode(bool isSyncReaddataMode)
+        public void SetSynchronizedReadDataMode(bool isSyncReadDataMode)
         {
-            Settings.Settings.Default.syncReadDataMode = isSyncReaddataMode;
+            Settings.Settings.Default.syncReadDataMode = isSyncReadDataMode;
             Settings.Settings.Default.Save();
         }
 
-        public Boolean GetSyncronsedReadDataMode()
+        public Boolean GetSynchronizedReadDataMode()
         {
             return Settings.Settings.Default.syncReadDataMode;
         }

@@ -52,10 +52,10 @@ namespace CYVATRA
             // Permitted set for a single file name: Latin and Cyrillic letters (including і, є,
             // ї), digits, space and a few punctuation marks. Backslash, slash and colon are
             // absent, so "a:\b/c" becomes "abc".
-            string StrNoAllows = "!&_№@abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ1234567890-+,.()абвгдеёжзийклмнопрстуфхцчшщъыьэюяієїАБВГДЕЁЖЗИЙКЛМНОПРСТУФХЦЧШЩЪЫЬЭЮЯІЄЇ ";
+            string StrAllowed = "!&_№@abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ1234567890-+,.()абвгдеёжзийклмнопрстуфхцчшщъыьэюяієїАБВГДЕЁЖЗИЙКЛМНОПРСТУФХЦЧШЩЪЫЬЭЮЯІЄЇ ";
 
             char[] charslist = str.ToCharArray();
-            char[] checklist = StrNoAllows.ToCharArray();
+            char[] checklist = StrAllowed.ToCharArray();
 
             int allc = charslist.Length;
             int checkc = checklist.Length;
@@ -82,10 +82,10 @@ namespace CYVATRA
         {
             // Same filter as StrTrimNoAllowsFilesystem, but ':', '\' and '/' are also allowed so a
             // full path like "C:\Data\x.txt" passes through whole.
-            string StrNoAllows = "_:\\!&№@abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ1234567890-+,.()/абвгдеёжзийклмнопрстуфхцчшщъыьэюяієїАБВГДЕЁЖЗИЙКЛМНОПРСТУФХЦЧШЩЪЫЬЭЮЯІЄЇ ";
+            string StrAllowed = "_:\\!&№@abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ1234567890-+,.()/абвгдеёжзийклмнопрстуфхцчшщъыьэюяієїАБВГДЕЁЖЗИЙКЛМНОПРСТУФХЦЧШЩЪЫЬЭЮЯІЄЇ ";
 
             char[] charslist = str.ToCharArray();
-            char[] checklist = StrNoAllows.ToCharArray();
+            char[] checklist = StrAllowed.ToCharArray();
 
             int allc = charslist.Length;
             int checkc = checklist.Length;

@@ -64,7 +64,7 @@ namespace CYVATRA.DeviceUI
 
             // The scan panel's auto-connect reads the known list.
             Preferences.Instance.AddKnownDevice(dType);
-            form.RegisterInidicatorCallback(IndicatorClicked);
+            form.RegisterIndicatorCallback(IndicatorClicked);
 
             isAdvertise = Preferences.Instance.getAdvMode();
             StartAcquisition();
@@ -132,7 +132,7 @@ namespace CYVATRA.DeviceUI
 
         private void Trigger()
         {
-            if (Preferences.Instance.GetSyncronsedReadDataMode())
+            if (Preferences.Instance.GetSynchronizedReadDataMode())
             {
                 foreach (LEControl c in form.GetLEControls())
                 {
@@ -207,7 +207,7 @@ namespace CYVATRA.DeviceUI
         public override void DisposeControl()
         {
             timerState.Stop();
-            form.UnregisterInidicatorCallback(IndicatorClicked);
+            form.UnregisterIndicatorCallback(IndicatorClicked);
             LEInterfaceBase.Instance().stopAcquisition(device.type.mac);
         }
 

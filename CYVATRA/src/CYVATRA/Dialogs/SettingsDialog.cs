@@ -90,7 +90,7 @@ namespace CYVATRA.Dialogs
             checkBoxSound.Checked = Preferences.Instance.GetSoundEnabler();
             checkBoxAutoUpdate.Checked = Preferences.Instance.getAutoUpdate();
             checkBoxLeFilter.Checked = Preferences.Instance.getLeFilter();
-            checkBoxSync.Checked = Preferences.Instance.GetSyncronsedReadDataMode();
+            checkBoxSync.Checked = Preferences.Instance.GetSynchronizedReadDataMode();
             comboBoxDelimiter.SelectedIndex = Preferences.Instance.getValueDelimiter() == ',' ? 1 : 0;
             numericPrecision.Value = Preferences.Instance.GetReportPrecision();
             checkBoxPortAuto.Checked = Preferences.Instance.getPortMode();
@@ -157,7 +157,7 @@ namespace CYVATRA.Dialogs
             Preferences.Instance.SetSoundEnabled(checkBoxSound.Checked);
             Preferences.Instance.setAutoUpdate(checkBoxAutoUpdate.Checked);
             Preferences.Instance.setLeFilter(checkBoxLeFilter.Checked);
-            Preferences.Instance.SetSyncronsedReadDataMode(checkBoxSync.Checked);
+            Preferences.Instance.SetSynchronizedReadDataMode(checkBoxSync.Checked);
             Preferences.Instance.setValueDelimiter(comboBoxDelimiter.SelectedIndex == 1);
             Preferences.Instance.SetReportPrecision((ushort)numericPrecision.Value);
             Preferences.Instance.SetAppendTab(checkBoxTab.Checked);

@@ -436,7 +436,7 @@ namespace CYVATRA.LE
         public bool btnPressed;
         public void NotifyData(ParseResult res)
         {
-            bool bTiggerMeasurement = false; ;
+            bool bTriggerMeasurement = false; ;
             // A measurement is triggered on the release edge: press sets btnPressed, and only the
             // following report without the button flag triggers.
             if (!this.btnPressed && res.fButtonPressed)
@@ -445,12 +445,12 @@ namespace CYVATRA.LE
             }else if(this.btnPressed && !res.fButtonPressed)
             {
                 this.btnPressed = false;
-                bTiggerMeasurement = true;
+                bTriggerMeasurement = true;
             }
 
             // Advertising devices report every reading as a triggered measurement; connected
             // devices only on release.
-            if ((this.isAdvertise) || (bTiggerMeasurement))
+            if ((this.isAdvertise) || (bTriggerMeasurement))
             {
                 res.fButtonPressed = true;
             }else

@@ -15,7 +15,6 @@ namespace CYVATRA.LE.Parser
         {
             ParseResult res = null;
             StringBuilder sb = new StringBuilder();
-            int seek = 0;
 
             int symbolsCnt = 0;
             if (length > 0)
@@ -36,7 +35,6 @@ namespace CYVATRA.LE.Parser
                     }
                     symbolsCnt++;
                 }
-                seek += symbolsCnt;
             }
 
 
@@ -44,19 +42,18 @@ namespace CYVATRA.LE.Parser
 
             if (double.TryParse(sb.ToString(), NumberStyles.Float, CultureInfo.InvariantCulture, out parsedValue))
             {
-                bool units_mm = true;
+                bool inches = true;
 
-                // "MM" after the space sets units_mm to false, so this flag is inverted relative
-                // to the text.
+                // "MM" after the space marks millimetres; without it the value is in inches.
                 if ((symbolsCnt + 2 < length) && (symbolsCnt + 2 < value.Length) &&
-                    value[symbolsCnt + 1] == (byte)'M' && value[symbolsCnt + 2] == (byte)'M')
+                    value[symbolsCnt + 1] == 'M' && value[symbolsCnt + 2] == 'M')
                 {
-                    units_mm = false;
+                    inches = false;
                 }
 
                 // Family and type are 0 and hold is false because this format carries none of
                 // them.
-                res = new ParseResult(0, 0, false, units_mm, parsedValue);
+                res = new ParseResult(0, 0, false, inches, parsedValue);
             }
             return res;
         }
@@ -140,8 +137,7 @@ namespace CYVATRA.LE.Parser
                 {
                     // The series counter is read five bytes from the end of the packet, not at
                     // xPos, and only when bytes follow the digits.
-                    byte seriesCnt2 = value[length - 5];
-                    res.seriesCnt = seriesCnt2;
+                    res.seriesCnt = value[length - 5];
                 }
             }
             return res;
