@@ -31,9 +31,9 @@ namespace CYVATRA
 			// English.
 			switch (Preferences.Instance.GetLangId())
 			{
-				case 0: return "Выберите файл шаблона";
-				case 1: return "Виберіть файл шаблону";
-				case 3: 
+				case Preferences.RU: return "Выберите файл шаблона";
+				case Preferences.UKR: return "Виберіть файл шаблону";
+				case Preferences.DE: 
 				default: return "Choose template file";
 			}
 		}
@@ -42,9 +42,9 @@ namespace CYVATRA
 		{
 			switch (Preferences.Instance.GetLangId())
 			{
-				case 0: return "Сохранить отчет как";
-				case 1: return "Зберегти звіт як";
-				case 3: 
+				case Preferences.RU: return "Сохранить отчет как";
+				case Preferences.UKR: return "Зберегти звіт як";
+				case Preferences.DE: 
 				default: return "Save report as";
 			}
 		}

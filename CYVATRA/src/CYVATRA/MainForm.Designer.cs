@@ -167,7 +167,7 @@ namespace CYVATRA
             resources.ApplyResources(this.checkBoxEnergySaving, "checkBoxEnergySaving");
             this.checkBoxEnergySaving.Name = "checkBoxEnergySaving";
             this.checkBoxEnergySaving.UseVisualStyleBackColor = true;
-            this.checkBoxEnergySaving.CheckedChanged += new System.EventHandler(this.Set);
+            this.checkBoxEnergySaving.CheckedChanged += new System.EventHandler(this.CheckBoxEnergySaving_CheckedChanged);
             // 
             // buttonAddMore
             // 
@@ -266,7 +266,7 @@ namespace CYVATRA
             // 
             this.ToolStripMenuItem12.Name = "ToolStripMenuItem12";
             resources.ApplyResources(this.ToolStripMenuItem12, "ToolStripMenuItem12");
-            this.ToolStripMenuItem12.Click += new System.EventHandler(this.ToolStripMenuItem_Click12);
+            this.ToolStripMenuItem12.Click += new System.EventHandler(this.ExitToolStripMenuItemClick);
             // 
             // dataToolStripMenuItem
             // 
@@ -286,7 +286,7 @@ namespace CYVATRA
             this.ToolStripMenuItem11.Image = global::CYVATRA.Properties.Resources.excel;
             this.ToolStripMenuItem11.Name = "ToolStripMenuItem11";
             resources.ApplyResources(this.ToolStripMenuItem11, "ToolStripMenuItem11");
-            this.ToolStripMenuItem11.Click += new System.EventHandler(this.ToolStripMenuItemClick11);
+            this.ToolStripMenuItem11.Click += new System.EventHandler(this.ExportReportToolStripMenuItemClick);
             // 
             // ToolStripMenuItem3
             // 
@@ -301,7 +301,7 @@ namespace CYVATRA
             // 
             this.ToolStripMenuItem32.Name = "ToolStripMenuItem32";
             resources.ApplyResources(this.ToolStripMenuItem32, "ToolStripMenuItem32");
-            this.ToolStripMenuItem32.Click += new System.EventHandler(this.ToolStripMenuItem32Click);
+            this.ToolStripMenuItem32.Click += new System.EventHandler(this.DocumentationToolStripMenuItemClick);
             // 
             // registerToolStripMenuItem
             // 
@@ -313,7 +313,7 @@ namespace CYVATRA
             // 
             this.ToolStripMenuItem31.Name = "ToolStripMenuItem31";
             resources.ApplyResources(this.ToolStripMenuItem31, "ToolStripMenuItem31");
-            this.ToolStripMenuItem31.Click += new System.EventHandler(this.ToolStripMenuItemClick31);
+            this.ToolStripMenuItem31.Click += new System.EventHandler(this.AboutToolStripMenuItemClick);
             // 
             // menuStrip1
             // 

@@ -91,8 +91,8 @@ namespace CYVATRA
             //
 			if (Preferences.Instance.getAdvMode())
 			{
-				// Setting Checked raises CheckedChanged, which runs Set and stores the advanced
-				// mode again.
+				// Setting Checked raises CheckedChanged, whose handler stores the advanced mode
+				// again.
 				checkBoxEnergySaving.Checked = true;
 				advMode = true;
 			}
@@ -384,7 +384,7 @@ namespace CYVATRA
         /// <summary>
         /// close MainForm
         /// </summary>
-        private void ToolStripMenuItem_Click12(object sender, EventArgs e)
+        private void ExitToolStripMenuItemClick(object sender, EventArgs e)
         {
             Close();
         }
@@ -540,7 +540,7 @@ namespace CYVATRA
         /// <summary>
         /// export all sessions to excel
         /// </summary>
-        private void ToolStripMenuItemClick11(object sender, EventArgs e)
+        private void ExportReportToolStripMenuItemClick(object sender, EventArgs e)
         {
             // Create 1 session from all devices.
             int count = 0;
@@ -559,12 +559,12 @@ namespace CYVATRA
             if (measurements.Count > 0)
             {
                 // session contains  all measurements
-                Session mses = new Session(measurements);
+                Session session = new Session(measurements);
 
                 try
                 {
                     // make excel file with all measurements
-                    ExcelReport.Instance.MakeReport(mses);
+                    ExcelReport.Instance.MakeReport(session);
                 }
                 catch (Exception ex)
                 {
@@ -695,7 +695,7 @@ namespace CYVATRA
         /// <summary>
         /// Menu click: about program
         /// </summary>
-        private void ToolStripMenuItemClick31(object sender, EventArgs e)
+        private void AboutToolStripMenuItemClick(object sender, EventArgs e)
         {
             var f = new About();
             f.ShowDialog();
@@ -705,7 +705,7 @@ namespace CYVATRA
         /// <summary>
         /// Menu click: documentation
         /// </summary>
-        private void ToolStripMenuItem32Click(object sender, EventArgs e)
+        private void DocumentationToolStripMenuItemClick(object sender, EventArgs e)
         {
             var f = new Information(0);
             f.ShowDialog();
@@ -905,16 +905,14 @@ namespace CYVATRA
 
         public bool checkConnected(string mac)
         {
-            bool added = false;
             for (int i = 0; i < controlsCount; i++)
             {
                 if (masUC[i].GetType() == typeof(LEControl) && ((LEControl)masUC[i]).dev.type.mac.Equals(mac) )
                 {
-                    added = true;
-                    return added;
+                    return true;
                 }
             }
-            return added;
+            return false;
         }
 
         private void flowLayoutPanel1_DragDrop_1(object sender, DragEventArgs e)
@@ -955,7 +953,7 @@ namespace CYVATRA
                 // scan list is then refreshed so it reflects the addition.
                 if (item != null && !CYVATRA.LE.LEInterfaceBase.Instance().isAdded(item.GetMac()))
                 {
-					AddControl(255, item.GetMac(), item.GetAddrType(), true);
+					AddControl(DeviceDb.DeviceType.LeDevice, item.GetMac(), item.GetAddrType(), true);
 					scanPanel1.updateDevices();
                 }
             }
@@ -987,7 +985,7 @@ namespace CYVATRA
 
         }
 
-        private void Set(object sender, EventArgs e)
+        private void CheckBoxEnergySaving_CheckedChanged(object sender, EventArgs e)
         {
             // The preference listener forwards the new mode to every LEControl through
             // advModeChangedListener.

@@ -85,15 +85,15 @@ namespace CYVATRA.DeviceUI
             // Runs before any tab is created, so every device control is built after the license
             // check call.
             Preferences.Instance.getLicense();
-            // Order matters: the devType codes 255 and 0xFE are checked before metric, so a BLE or
-            // USB device with metric 9 still gets its own control rather than BCI.
-            if (dType.devType == 255)
+            // Order matters: the devType codes LeDevice and UsbAdc are checked before metric, so a
+            // BLE or USB device with metric 9 still gets its own control rather than BCI.
+            if (dType.devType == DeviceDb.DeviceType.LeDevice)
             {
                 return new LEControl(dType, form);
             }
-            else if (dType.devType == 0xFE)
+            else if (dType.devType == DeviceDb.DeviceType.UsbAdc)
                 return new MetalIndicator.UsbAdc(dType, form);
-            else if (dType.metric == 9)
+            else if (dType.metric == DeviceDb.DeviceType.BCI)
             {
                 return new BCI(dType, form);
             }

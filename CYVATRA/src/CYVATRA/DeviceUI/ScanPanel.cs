@@ -85,7 +85,7 @@ namespace CYVATRA.DeviceUI
                 // added.
                 if (Settings.Settings.Default.AutoSync == true)
                 {
-                    (this.ParentForm as MainForm).AddControl(255, mac, addrType, true);
+                    (this.ParentForm as MainForm).AddControl(DeviceDb.DeviceType.LeDevice, mac, addrType, true);
                     updateDevices();
                 }
              }

@@ -485,7 +485,7 @@ namespace CYVATRA.LE
             {
                 case 1: return 3;
                 case 2: return 3;
-                case 3: return 4;
+                case DEVICE_FAMILY_MICROMETER: return 4;
                 case 5: return 3;
                 case 8: return 3;
                 default:    return 3;
@@ -498,7 +498,7 @@ namespace CYVATRA.LE
             {
                 case 1: return CYVATRA.Properties.Resources.ind;
                 case 2: return CYVATRA.Properties.Resources.shtan;
-                case 3: return CYVATRA.Properties.Resources.mic;
+                case DEVICE_FAMILY_MICROMETER: return CYVATRA.Properties.Resources.mic;
                 case 5: return CYVATRA.Properties.Resources.FAMILY_5;
                 case 8: return CYVATRA.Properties.Resources.SHRC;
                 default:    return CYVATRA.Properties.Resources.wireless;
@@ -513,13 +513,13 @@ namespace CYVATRA.LE
                 {
                     // Language ids 2 and 3 both use the English resources; 0 and any unknown id
                     // fall back to Russian.
-                    case (2):
+                    case Preferences.EN:
                         return CYVATRA.Properties.ResourcesEN.VC4_name;
-                    case (3):
+                    case Preferences.DE:
                         return CYVATRA.Properties.ResourcesEN.VC4_name;
-                    case (1):
+                    case Preferences.UKR:
                         return CYVATRA.Properties.ResourcesUA.VC4_name;
-                    case (0):
+                    case Preferences.RU:
                     default:
                         return CYVATRA.Properties.Resources.VC4_name;
                 }
@@ -528,28 +528,28 @@ namespace CYVATRA.LE
             {
                 switch (Preferences.Instance.GetLangId())
                 {
-                    case (2):
+                    case Preferences.EN:
                         return CYVATRA.Properties.ResourcesEN.VC2_name;
-                    case (3):
+                    case Preferences.DE:
                         return CYVATRA.Properties.ResourcesEN.VC2_name;
-                    case (1):
+                    case Preferences.UKR:
                         return CYVATRA.Properties.ResourcesUA.VC2_name;
-                    case (0):
+                    case Preferences.RU:
                     default:
                         return CYVATRA.Properties.Resources.VC2_name;
                 }
             }
-            if (family == 3)
+            if (family == DEVICE_FAMILY_MICROMETER)
             {
                 switch (Preferences.Instance.GetLangId())
                 {
-                    case (2):
+                    case Preferences.EN:
                         return CYVATRA.Properties.ResourcesEN.VC_name;
-                    case (3):
+                    case Preferences.DE:
                         return CYVATRA.Properties.ResourcesEN.VC_name;
-                    case (1):
+                    case Preferences.UKR:
                         return CYVATRA.Properties.ResourcesUA.VC_name;
-                    case (0):
+                    case Preferences.RU:
                     default:
                         return CYVATRA.Properties.Resources.VC_name;
                 }
@@ -558,13 +558,13 @@ namespace CYVATRA.LE
             {
                 switch (Preferences.Instance.GetLangId())
                 {
-                    case (2):
+                    case Preferences.EN:
                         return CYVATRA.Properties.ResourcesEN.FAMILY_5_name;
-                    case (3):
+                    case Preferences.DE:
                         return CYVATRA.Properties.ResourcesEN.FAMILY_5_name;
-                    case (1):
+                    case Preferences.UKR:
                         return CYVATRA.Properties.ResourcesUA.FAMILY_5_name;
-                    case (0):
+                    case Preferences.RU:
                     default:
                         return CYVATRA.Properties.Resources.FAMILY_5_name;
                 }
@@ -573,26 +573,26 @@ namespace CYVATRA.LE
             {
                 switch (Preferences.Instance.GetLangId())
                 {
-                    case (2):
+                    case Preferences.EN:
                         return CYVATRA.Properties.ResourcesEN.SHRC_name;
-                    case (3):
+                    case Preferences.DE:
                         return CYVATRA.Properties.ResourcesEN.SHRC_name;
-                    case (1):
+                    case Preferences.UKR:
                         return CYVATRA.Properties.ResourcesUA.SHRC_name;
-                    case (0):
+                    case Preferences.RU:
                     default:
                         return CYVATRA.Properties.Resources.SHRC_name;
                 }
             }
             switch (Preferences.Instance.GetLangId())
             {
-                case (2):
+                case Preferences.EN:
                     return "Unknown";
-                case (3):
+                case Preferences.DE:
                     return "Unknown";
-                case (1):
+                case Preferences.UKR:
                     return "Невідомий";
-                case (0):
+                case Preferences.RU:
                 default:
                     return "Неизвестный";
             }

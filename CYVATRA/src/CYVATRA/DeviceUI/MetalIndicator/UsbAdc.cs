@@ -21,12 +21,12 @@ namespace CYVATRA.DeviceUI.MetalIndicator
         {
             switch (Preferences.Instance.GetLangId())
             {
-                case (2):
-                case (3):
+                case Preferences.EN:
+                case Preferences.DE:
                     return CYVATRA.Properties.ResourcesEN.ADC_name;
-                case (1):
+                case Preferences.UKR:
                     return CYVATRA.Properties.ResourcesUA.ADC_name;
-                case (0):
+                case Preferences.RU:
                 default:
                     return CYVATRA.Properties.Resources.ADC_name;
             }
