@@ -48,8 +48,7 @@ namespace CYVATRA
         {
             // A single measurement is wrapped in a one-item session so every export path handles
             // only sessions.
-            Session m_Session = new Session(new List<Measurement>() { m });
-            MakeReport(m_Session);
+            MakeReport(new Session(new List<Measurement>() { m }));
         }
 
         public void MakeReport(Session sess)
@@ -119,7 +118,7 @@ namespace CYVATRA
             }
             catch (Exception er)
             {
-                MessageBox.Show(er.Message.ToString(), "Report", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(er.Message, "Report", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 if (excel != null)
                 {
                     excel.Quit();
@@ -265,7 +264,7 @@ namespace CYVATRA
         /// </summary>
         private void SetCellValue(string term, object value, Worksheet worksheet)
         {
-            Microsoft.Office.Interop.Excel.Range currentFind = (Microsoft.Office.Interop.Excel.Range)worksheet.Cells.Find(term, Type.Missing,
+            Microsoft.Office.Interop.Excel.Range currentFind = worksheet.Cells.Find(term, Type.Missing,
                 Type.Missing, Type.Missing, Type.Missing, Microsoft.Office.Interop.Excel.XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
             // Each match is overwritten, so the next Find cannot return the same cell again, and
             // the loop ends once no cell holds term.
@@ -273,7 +272,7 @@ namespace CYVATRA
             {
                 worksheet.Cells[currentFind.Row, currentFind.Column] = value;
 
-                currentFind = (Microsoft.Office.Interop.Excel.Range)worksheet.Cells.Find(term, currentFind,
+                currentFind = worksheet.Cells.Find(term, currentFind,
                     Type.Missing, Type.Missing, Type.Missing, Microsoft.Office.Interop.Excel.XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
             }
         }
@@ -284,7 +283,7 @@ namespace CYVATRA
         /// </summary>
         private void AddCellValue(string term, object value, Worksheet worksheet)
         {
-            Microsoft.Office.Interop.Excel.Range currentFind = (Microsoft.Office.Interop.Excel.Range)worksheet.Cells.Find(term, Type.Missing,
+            Microsoft.Office.Interop.Excel.Range currentFind = worksheet.Cells.Find(term, Type.Missing,
             Type.Missing, Type.Missing, Type.Missing, Microsoft.Office.Interop.Excel.XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
             while (currentFind != null)
             {
@@ -293,7 +292,7 @@ namespace CYVATRA
                 prevVal = prevVal.Replace(term, value.ToString());
                 worksheet.Cells[currentFind.Row, currentFind.Column] = prevVal;
 
-                currentFind = (Microsoft.Office.Interop.Excel.Range)worksheet.Cells.Find(term, currentFind,
+                currentFind = worksheet.Cells.Find(term, currentFind,
                     Type.Missing, Type.Missing, Type.Missing, Microsoft.Office.Interop.Excel.XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
             }
         }
@@ -366,7 +365,7 @@ namespace CYVATRA
             SetCellValue("$DNOW$", reportTime.ToShortDateString(), worksheet);
             SetCellValue("$TNOW$", reportTime.ToShortTimeString(), worksheet);
 
-            Range curCell = (Microsoft.Office.Interop.Excel.Range)worksheet.Cells.Find("$DNMIN$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
+            Range curCell = worksheet.Cells.Find("$DNMIN$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
             if (curCell != null)
             {
                 int curCellRow = curCell.Row;
@@ -382,7 +381,7 @@ namespace CYVATRA
                 }
             }
 
-            curCell = (Microsoft.Office.Interop.Excel.Range)worksheet.Cells.Find("$DNMAX$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
+            curCell = worksheet.Cells.Find("$DNMAX$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
             if (curCell != null)
             {
                 int curCellRow = curCell.Row;
@@ -394,7 +393,7 @@ namespace CYVATRA
                 }
             }
 
-            curCell = (Microsoft.Office.Interop.Excel.Range)worksheet.Cells.Find("$DNAVG$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
+            curCell = worksheet.Cells.Find("$DNAVG$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
             if (curCell != null)
             {
                 int curCellRow = curCell.Row;
@@ -406,7 +405,7 @@ namespace CYVATRA
                 }
             }
 
-            curCell = (Microsoft.Office.Interop.Excel.Range)worksheet.Cells.Find("$DNIDX$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
+            curCell = worksheet.Cells.Find("$DNIDX$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
             if (curCell != null)
             {
                 int curCellRow = curCell.Row;
@@ -424,7 +423,7 @@ namespace CYVATRA
                     curCellRow++;
                 }
             }
-            curCell = (Microsoft.Office.Interop.Excel.Range)worksheet.Cells.Find("$DNVAL$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
+            curCell = worksheet.Cells.Find("$DNVAL$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
             if (curCell != null)
             {
                 int curCellRow = curCell.Row;
@@ -439,7 +438,7 @@ namespace CYVATRA
                     curCellRow++;
                 }
             }
-            curCell = (Microsoft.Office.Interop.Excel.Range)worksheet.Cells.Find("$DNTIME$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
+            curCell = worksheet.Cells.Find("$DNTIME$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
             if (curCell != null)
             {
                 int curCellRow = curCell.Row;
@@ -467,7 +466,7 @@ namespace CYVATRA
             // no per-slot output.
             for (int i = 1; i < 16; i++)
             {
-                operationCell = (Range)worksheet.Cells.Find("$D" + i.ToString() + "IDX$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
+                operationCell = worksheet.Cells.Find("$D" + i.ToString() + "IDX$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
                 if (operationCell != null)
                 {
                     // All six markers of a slot are cleared even if the session has no measurement
@@ -475,31 +474,31 @@ namespace CYVATRA
                     worksheet.Cells[operationCell.Row, operationCell.Column] = "";
                 }
 
-                valCell = (Range)worksheet.Cells.Find("$D" + i.ToString() + "VAL$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
+                valCell = worksheet.Cells.Find("$D" + i.ToString() + "VAL$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
                 if (valCell != null)
                 {
                     worksheet.Cells[valCell.Row, valCell.Column] = "";
                 }
 
-                timeCell = (Range)worksheet.Cells.Find("$D" + i.ToString() + "TIME$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
+                timeCell = worksheet.Cells.Find("$D" + i.ToString() + "TIME$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
                 if (timeCell != null)
                 {
                     worksheet.Cells[timeCell.Row, timeCell.Column] = "";
                 }
 
-                minCell = (Range)worksheet.Cells.Find("$D" + i.ToString() + "MIN$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
+                minCell = worksheet.Cells.Find("$D" + i.ToString() + "MIN$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
                 if (minCell != null)
                 {
                     worksheet.Cells[minCell.Row, minCell.Column] = "";
                 }
 
-                maxCell = (Range)worksheet.Cells.Find("$D" + i.ToString() + "MAX$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
+                maxCell = worksheet.Cells.Find("$D" + i.ToString() + "MAX$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
                 if (maxCell != null)
                 {
                     worksheet.Cells[maxCell.Row, maxCell.Column] = "";
                 }
 
-                avgCell = (Range)worksheet.Cells.Find("$D" + i.ToString() + "AVG$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
+                avgCell = worksheet.Cells.Find("$D" + i.ToString() + "AVG$", Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, true, Type.Missing, Type.Missing);
                 if (avgCell != null)
                 {
                     worksheet.Cells[avgCell.Row, avgCell.Column] = "";
@@ -626,7 +625,7 @@ namespace CYVATRA
 
                     if (fieldsList["checkBoxUnit"])
                     {
-                        worksheet.Cells[row, fieldCounter] = item.unit.ToString();
+                        worksheet.Cells[row, fieldCounter] = item.unit;
                     }
 
                     operationNum++;

@@ -25,8 +25,6 @@ namespace CYVATRA.Data
 		public static bool Make(string fileNameDst, Session sess, Dictionary<string, bool> fieldsList)
 		{
             StringBuilder strBuilder = new StringBuilder();
-            int i;
-            int n = 1;
             DateTime now_d = DateTime.Now;
             /* Global Information */
             
@@ -72,29 +70,26 @@ namespace CYVATRA.Data
                     strBuilder.Append(cellSeparator);
                     strBuilder.AppendLine();                    
                 }
-                // i and n are counted but never read.
-                i = 3;
                 strBuilder.Append("MIN:");
                 strBuilder.Append(cellSeparator);
                 // Min, Avg and Max are formatted with the current culture, which may use a comma
                 // as the decimal sign.
-                strBuilder.Append(((Double)meas.Min).ToString());
+                strBuilder.Append(meas.Min.ToString());
                 strBuilder.Append(cellSeparator);
                 strBuilder.AppendLine();
 
                 strBuilder.Append("AVG:");
                 strBuilder.Append(cellSeparator);
-                strBuilder.Append(((Double)meas.Avg).ToString());
+                strBuilder.Append(meas.Avg.ToString());
                 strBuilder.Append(cellSeparator);
                 strBuilder.AppendLine();                
 
                 strBuilder.Append("MAX:");
                 strBuilder.Append(cellSeparator);
-                strBuilder.Append(((Double)meas.Max).ToString());
+                strBuilder.Append(meas.Max.ToString());
                 strBuilder.Append(cellSeparator);
                 strBuilder.AppendLine();
 
-                i += 2;
                 /* Measurements */
                 int j = 0;
                 foreach (DataItem di in meas.data)
@@ -117,20 +112,18 @@ namespace CYVATRA.Data
                     }
                     if (fieldsList["checkBoxValue"])
                     {
-                        strBuilder.Append(((Double)di.valDouble()).ToString());
+                        strBuilder.Append(di.valDouble().ToString());
                         strBuilder.Append(cellSeparator);
                     }
                     if (fieldsList["checkBoxUnit"])
                     {
-                        strBuilder.Append(di.unit.ToString());
+                        strBuilder.Append(di.unit);
                         strBuilder.Append(cellSeparator);
                     }
                     strBuilder.AppendLine();
 
                     j++;
-                    i++;
                 }
-                n += 5;
             }
             try
             {

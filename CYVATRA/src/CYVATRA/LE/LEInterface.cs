@@ -145,13 +145,10 @@ namespace CYVATRA.LE
             // UI thread before subscribers see it.
             ThreadSafeDelegate(delegate
             {
-                // Used only to turn the raw address bytes into the MAC string passed on to
-                // subscribers.
-                LEDevice ld = new LEDevice(addr, addrType, false);
                 // The event has no subscribers when no handler was given, so it is null-checked
                 // before it is raised.
                 if (LEInterfaceScanDevice != null) {
-                    LEInterfaceScanDevice(name, addrType, ld.Mac, rssi, attached, parseRes);
+                    LEInterfaceScanDevice(name, addrType, LEDevice.macToStr(addr), rssi, attached, parseRes);
                 }
             });
         }

@@ -117,19 +117,19 @@ namespace CYVATRA.DeviceUI.LE
             // several bad values reports just one code. Range checks come before the timeout rule,
             // so that rule only ever sees in-range values. A null par throws
             // NullReferenceException.
-            if (par.scan_interval < (UInt16)0x04 || par.scan_interval > 0x4000)
+            if (par.scan_interval < 0x04 || par.scan_interval > 0x4000)
                 return VALIDATE_SCAN_INTERVAL_ERANGE;
-            else if (par.scan_window < (UInt16)0x04 || par.scan_window > 0x4000)
+            else if (par.scan_window < 0x04 || par.scan_window > 0x4000)
                 return VALIDATE_SCAN_WINDOW_ERANGE;
             else if (par.scan_window > par.scan_interval)
                 return VALIDATE_SCAN_LIMITS;
-            else if (par.conn_interval_min < (UInt16)0x06 || par.conn_interval_min > 0x0C80)
+            else if (par.conn_interval_min < 0x06 || par.conn_interval_min > 0x0C80)
                 return VALIDATE_CONN_INTERVAL_MIN_ERANGE;
-            else if (par.conn_interval_max < (UInt16)0x06 || par.conn_interval_max > 0x0C80)
+            else if (par.conn_interval_max < 0x06 || par.conn_interval_max > 0x0C80)
                 return VALIDATE_CONN_INTERVAL_MAX_ERANGE;
             else if (par.conn_interval_min > par.conn_interval_max)
                 return VALIDATE_CONN_INTERVAL_LIMITS;
-            else if (par.timeout < (UInt16)0x000A || par.timeout > 0x0C80)
+            else if (par.timeout < 0x000A || par.timeout > 0x0C80)
                 return VALIDATE_CONN_TIMEOUT_ERANGE;
             else if (par.latency < 0 || par.latency > 500)
                 return VALIDATE_CONN_LATENCY_ERANGE;

@@ -454,8 +454,6 @@ namespace CYVATRA.DeviceUI.LE.Comm
             TimeSpan diff;
             DateTime tm1, tm2;
 
-            // The first assignment is overwritten right away; only DateTime.Now matters.
-            tm1 = new DateTime();
             tm1 = DateTime.Now;
 
             do
