@@ -4,12 +4,12 @@ namespace DeviceDb {
 	/// </summary>
 	public class DeviceType {
 		/// <summary>
-		/// BCI headset.
+		/// Digital readout block (the ninth wired kind).
 		/// </summary>
 		public const int BCI = 9;
 
 		/// <summary>
-		/// USB ADC on Shimmer.
+		/// USB ADC.
 		/// </summary>
 		public const int UsbAdc = 254;
 

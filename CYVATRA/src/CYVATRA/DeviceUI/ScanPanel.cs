@@ -78,7 +78,7 @@ namespace CYVATRA.DeviceUI
 
 
             /* Auto connect to a known device */
-             if (Settings.Settings.Default.knowndeviceList != null && Settings.Settings.Default.knowndeviceList.StartsWith("<") && Preferences.XmlToObject(Settings.Settings.Default.knowndeviceList, typeof(List<DeviceDb.DeviceType>)) is List<DeviceDb.DeviceType> dirList && dirList.Any(d => d.mac == mac))
+             if (Settings.Settings.Default.knowndeviceList != null && Settings.Settings.Default.knowndeviceList.StartsWith("<") && Preferences.XmlToObject(Settings.Settings.Default.knowndeviceList, typeof(List<DeviceDb.DeviceType>)) is List<DeviceDb.DeviceType> knownDevices && knownDevices.Any(d => d.mac == mac))
              {
                 // Auto connect needs a known-device list that parses as XML, a matching address
                 // and AutoSync. updateDevices then drops entries the parent already reports as
